@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace DeepJump {
+	/// <summary>
+	/// Singleton holder for analytics service keys.
+	/// </summary>
+	public class Analytics : MonoBehaviour {
+		public static Analytics instance;
+
+		private string FLURRY_API_KEY;
+		private string AppsFlyerDevKey = "YOUR_APPSFLYER_DEV_KEY";
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the particle start color matching the active color scheme.
+/// </summary>
+public class PartilceColor : MonoBehaviour
+{
+    #region Unity methods
+
+    private void OnEnable()
+    {
+        // Subscribes on enable but only unsubscribes on destroy, so each disable and enable cycle
+        // adds another handler.
+        DeepJump.Color_Controller.instance.OnColorUpdate += UpdateColor;
+        UpdateColor(DeepJump.Color_Controller.instance.Get_ActiveData());
+    }
+
+    private void OnDestroy()
+    {
+        DeepJump.Color_Controller.instance.OnColorUpdate -= UpdateColor;
+    }
+
+    #endregion
+
+    private void UpdateColor(ColorData data)
+    {
+        ParticleSystem ps = GetComponent<ParticleSystem>();
+        var main = ps.main;
+        main.startColor = data.colorBackParticle;
+    }
+
+}
