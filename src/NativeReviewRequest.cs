@@ -2,5 +2,5 @@
 /// Entry point for asking the player for a store review.
 /// </summary>
 public class NativeReviewRequest {
-    public static void RequestReview() { }
+    public static void RequestReview() { Services.StoreReview.Request(); }
 }

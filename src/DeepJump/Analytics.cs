@@ -9,5 +9,7 @@ namespace DeepJump {
 
 		private string FLURRY_API_KEY;
 		private string AppsFlyerDevKey = "YOUR_APPSFLYER_DEV_KEY";
+		void Awake() { instance = this; }
+		public void LevelStart(int level) { Services.AnalyticsEvents.Log("level_start", "level", level); }
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Prilano.Core;
 using UnityEngine;
 
 namespace DeepJump {

@@ -1154,7 +1154,7 @@ namespace DeepJump
 		public void CheckDay() {
 			Debug.Log("Game_Controller_CheckDay===========");
 			System.DateTime now = System.DateTime.Now;
-			int currentDay = PlayerPrefs.GetInt("gameplay.Day");
+			int currentDay = PlayerPrefs.GetInt("gameplay.Day", 1);
 
 			System.DateTime lastPlayTime;
 			// If the stored time is missing or cannot be parsed, TryParse gives DateTime.MinValue,

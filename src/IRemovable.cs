@@ -1,0 +1,7 @@
+/// <summary>
+/// An obstacle on the tower (orb, wall, spike) that can be taken off the floor.
+/// </summary>
+public interface IRemovable
+{
+    void Remove();
+}

@@ -1,0 +1,27 @@
+// A stand-in of Odin Inspector's Button attribute: in the editor it draws a button for a method;
+// in a player build it only marks the method.
+using System;
+
+namespace Sirenix.OdinInspector
+{
+    public enum ButtonSizes
+    {
+        Small = 0,
+        Medium = 22,
+        Large = 31,
+        Gigantic = 62
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class ButtonAttribute : Attribute
+    {
+        public string Name;
+        public int ButtonHeight;
+
+        public ButtonAttribute(string name, ButtonSizes buttonSize)
+        {
+            Name = name;
+            ButtonHeight = (int)buttonSize;
+        }
+    }
+}

@@ -1,0 +1,111 @@
+// A stand-in of the Unity engine's AudioClip, AudioSource and AudioLowPassFilter, keeping state only: a source knows what it plays and for how long, and sounds nothing.
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+    /// <summary>A clip: a blank sound of a set length.</summary>
+    public class AudioClip : Object
+    {
+        private int m_Samples;
+        private int m_Channels = 1;
+        private int m_Frequency = 44100;
+
+        AudioClip() { }
+
+        /// <summary>The length in seconds: samples / frequency.</summary>
+        public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
+        public int samples => m_Samples;
+        public int channels => m_Channels;
+        public int frequency => m_Frequency;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip
+            {
+                name = name,
+                m_Samples = lengthSamples,
+                m_Channels = channels,
+                m_Frequency = frequency
+            };
+        }
+    }
+
+    /// <summary>
+    /// A source: it plays from Play() until Stop(), or, when not looping, until its clip's length of
+    /// game time has passed. One-shots are counted and the last one remembered.
+    /// </summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume
+        {
+            get { return m_Volume; }
+            set { m_Volume = Mathf.Clamp01(value); }
+        }
+        public float pitch { get; set; } = 1f;
+        public bool mute { get; set; }
+        public bool loop { get; set; }
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+        private float m_Volume = 1f;
+        private bool m_Playing;
+        private float m_PlayStart;
+        private AudioClip m_PlayingClip;
+        private int m_OneShotCount;
+        private AudioClip m_LastOneShot;
+        private float m_LastOneShotVolume;
+
+        /// <summary>How many one-shots were played.</summary>
+        public int oneShotCount => m_OneShotCount;
+        /// <summary>The clip of the last one-shot, and its volume scale.</summary>
+        public AudioClip lastOneShotClip => m_LastOneShot;
+        public float lastOneShotVolume => m_LastOneShotVolume;
+
+        public bool isPlaying
+        {
+            get
+            {
+                if (!m_Playing) return false;
+                if (loop) return true;
+                if (m_PlayingClip == null || Time.time - m_PlayStart >= m_PlayingClip.length) return false;
+                return true;
+            }
+        }
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
+            if (clip == null) return;
+            m_Playing = true;
+            m_PlayingClip = clip;
+            m_PlayStart = Time.time;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
+            if (clip == null) return;
+            m_OneShotCount++;
+            m_LastOneShot = clip;
+            m_LastOneShotVolume = volumeScale;
+        }
+    }
+
+    public class AudioLowPassFilter : Behaviour
+    {
+        public float cutoffFrequency { get; set; } = 5000f;
+    }
+}

@@ -1,0 +1,34 @@
+// A stand-in of the Unity engine's Input: the mouse button and position, set by the host program.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static bool pressed, pressedBefore, down, up;
+
+        public static Vector3 mousePosition;
+
+        /// <summary>Stand-in only: what the host's pointer does; read by the game from the next frame.</summary>
+        public static void SetMouse(bool isPressed, Vector3 position)
+        {
+            pressed = isPressed;
+            mousePosition = position;
+        }
+
+        public static bool GetMouseButton(int button) => button == 0 && pressed;
+        public static bool GetMouseButtonDown(int button) => button == 0 && down;
+        public static bool GetMouseButtonUp(int button) => button == 0 && up;
+
+        internal static void BeginFrame()
+        {
+            down = pressed && !pressedBefore;
+            up = !pressed && pressedBefore;
+            pressedBefore = pressed;
+        }
+
+        internal static void Reset()
+        {
+            pressed = pressedBefore = down = up = false;
+            mousePosition = Vector3.zero;
+        }
+    }
+}
