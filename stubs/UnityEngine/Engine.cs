@@ -389,7 +389,7 @@ namespace UnityEngine
                 bool gameType = t.Assembly != typeof(Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (gameType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     list.Add(f);
                 }
