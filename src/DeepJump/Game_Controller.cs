@@ -734,8 +734,7 @@ namespace DeepJump
 			Debug.Log("Game_Controller_AddCoin===========");
 			coin += _c;
 
-			// Listeners are only told about gains. Spending coins updates the total silently.
-			if (OnCoinUpdate != null && _c > 0) {
+			if (OnCoinUpdate != null) {
                 OnCoinUpdate(coin);
             }
         }

@@ -835,6 +835,7 @@ namespace DeepJump
             if(notEnoughCoinTwo)
             {
                  txtCoin.text = "金币不足";
+                 notEnoughCoinTwo = false;
             }else
                txtCoin.text = coinNum.ToString();
             // The coin label's first child gets a short pulse: up to 1.7 over 0.1 s, then back to
