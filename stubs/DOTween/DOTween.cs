@@ -148,11 +148,6 @@ namespace DG.Tweening
             return snapping ? new Vector3(Snap(v.x, true), Snap(v.y, true), Snap(v.z, true)) : v;
         }
 
-        internal static Vector2 Snap(Vector2 v, bool snapping)
-        {
-            return snapping ? new Vector2(Snap(v.x, true), Snap(v.y, true)) : v;
-        }
-
         /// <summary>Difference from a to b in degrees, brought into -180..180.</summary>
         internal static float DeltaAngle(float a, float b)
         {

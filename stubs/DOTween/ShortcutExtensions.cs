@@ -17,11 +17,10 @@ namespace DG.Tweening
             return TweenRunner.Kill(target, complete);
         }
 
-        /// <summary>Kills the tweens whose target is this material; with complete, sends them to
-        /// their end first. Returns how many were killed.</summary>
-        public static int DOKill(this Material target, bool complete = false)
+        /// <summary>Kills the tweens whose target is this material. Returns how many were killed.</summary>
+        public static int DOKill(this Material target)
         {
-            return TweenRunner.Kill(target, complete);
+            return TweenRunner.Kill(target, false);
         }
 
         // ------------------------------------------------------------------ Material, Light
@@ -52,16 +51,16 @@ namespace DG.Tweening
 
         // ------------------------------------------------------------------ Transform: move
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.position;
-                return k => target.position = Interp.Snap(Interp.Lerp(from, endValue, k), snapping);
+                return k => target.position = Interp.Lerp(from, endValue, k);
             });
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -69,24 +68,24 @@ namespace DG.Tweening
                 return k =>
                 {
                     Vector3 p = target.position;
-                    p.y = Interp.Snap(Interp.Lerp(from, endValue, k), snapping);
+                    p.y = Interp.Lerp(from, endValue, k);
                     target.position = p;
                 };
             });
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.localPosition;
-                return k => target.localPosition = Interp.Snap(Interp.Lerp(from, endValue, k), snapping);
+                return k => target.localPosition = Interp.Lerp(from, endValue, k);
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return LocalMoveAxis(target, 0, endValue, duration, snapping);
+            return LocalMoveAxis(target, 0, endValue, duration, false);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
@@ -94,9 +93,9 @@ namespace DG.Tweening
             return LocalMoveAxis(target, 1, endValue, duration, snapping);
         }
 
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
         {
-            return LocalMoveAxis(target, 2, endValue, duration, snapping);
+            return LocalMoveAxis(target, 2, endValue, duration, false);
         }
 
         static Tweener LocalMoveAxis(Transform target, int axis, float endValue, float duration, bool snapping)
@@ -218,7 +217,7 @@ namespace DG.Tweening
 
         /// <summary>Rotates by byValue around the local axes, adding its change each frame, so
         /// several of these (and other rotations) add up.</summary>
-        public static Tweener DOBlendableLocalRotateBy(this Transform target, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOBlendableLocalRotateBy(this Transform target, Vector3 byValue, float duration)
         {
             return AddLocalRotation(target, byValue, duration);
         }

@@ -32,15 +32,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
-        {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.color;
-                return k => target.color = Interp.Lerp(from, endValue, k);
-            });
-        }
-
         /// <summary>Tweens the fill amount to endValue (kept within 0..1).</summary>
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
@@ -52,16 +43,16 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector2 from = target.anchoredPosition;
-                return k => target.anchoredPosition = Interp.Snap(Interp.Lerp(from, endValue, k), snapping);
+                return k => target.anchoredPosition = Interp.Lerp(from, endValue, k);
             });
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
@@ -69,7 +60,7 @@ namespace DG.Tweening
                 return k =>
                 {
                     Vector2 p = target.anchoredPosition;
-                    p.y = Interp.Snap(Interp.Lerp(from, endValue, k), snapping);
+                    p.y = Interp.Lerp(from, endValue, k);
                     target.anchoredPosition = p;
                 };
             });

@@ -6,22 +6,12 @@ namespace Sirenix.OdinInspector
 {
     public enum ButtonSizes
     {
-        Small = 0,
-        Medium = 22,
-        Large = 31,
-        Gigantic = 62
+        Small = 0
     }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ButtonAttribute : Attribute
     {
-        public string Name;
-        public int ButtonHeight;
-
-        public ButtonAttribute(string name, ButtonSizes buttonSize)
-        {
-            Name = name;
-            ButtonHeight = (int)buttonSize;
-        }
+        public ButtonAttribute(string name, ButtonSizes buttonSize) { }
     }
 }

@@ -25,12 +25,8 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Once = 1,
         Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        ClampForever = 8
     }
 
     [Serializable]
@@ -47,22 +43,11 @@ namespace UnityEngine
             Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set { m_Keys = (Keyframe[])value.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-
-        public int length => m_Keys.Length;
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         public float Evaluate(float time)
         {

@@ -14,20 +14,10 @@ namespace UnityEngine
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
     }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
     }
 
     /// <summary>A Java object on the Android side: each call is printed as "Android: class.method(args)".</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string m_ClassName;
 
@@ -41,17 +41,6 @@ namespace UnityEngine
             Console.WriteLine(Describe(m_ClassName, methodName, args));
         }
 
-        public T Call<T>(string methodName, params object[] args)
-        {
-            Console.WriteLine(Describe(m_ClassName, methodName, args));
-            return Answer<T>();
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Console.WriteLine(Describe(m_ClassName, methodName, args));
-        }
-
         /// <summary>A static call; an AndroidJavaObject answer is a new object of the same class, others are default.</summary>
         public T CallStatic<T>(string methodName, params object[] args)
         {
@@ -65,8 +54,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(string)) return (T)(object)"";
             return default;
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

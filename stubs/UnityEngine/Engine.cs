@@ -304,7 +304,7 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- Instantiate
 
-        internal static Object Clone(Object original, Transform parent, bool hasPose, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -328,20 +328,8 @@ namespace UnityEngine
                 root = CloneNode(source, map, pairs);
                 foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, map);
                 root.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    root.transform.SetParent(parent, false);
-                }
-                else
-                {
-                    root.transform.localPosition = hasPose ? position : source.transform.position;
-                    root.transform.localRotation = hasPose ? rotation : source.transform.rotation;
-                }
-                if (hasPose && parent != null)
-                {
-                    root.transform.position = position;
-                    root.transform.rotation = rotation;
-                }
+                root.transform.localPosition = hasPose ? position : source.transform.position;
+                root.transform.localRotation = hasPose ? rotation : source.transform.rotation;
             }
             finally
             {

@@ -15,8 +15,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, typeof(Transform)) { }
 
         public GameObject(string name, params Type[] components)
@@ -31,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -76,12 +73,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t && !c.destroyed) return t;
             return default;
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Input
     {
-        static bool pressed, pressedBefore, down, up;
+        static bool pressed, pressedBefore, down;
 
         public static Vector3 mousePosition;
 
@@ -16,18 +16,16 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => button == 0 && pressed;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
         internal static void BeginFrame()
         {
             down = pressed && !pressedBefore;
-            up = !pressed && pressedBefore;
             pressedBefore = pressed;
         }
 
         internal static void Reset()
         {
-            pressed = pressedBefore = down = up = false;
+            pressed = pressedBefore = down = false;
             mousePosition = Vector3.zero;
         }
     }

@@ -16,7 +16,5 @@ namespace UnityEngine
                 if (names[i] == layerName && layerName != "") return i;
             return -1;
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
     }
 }

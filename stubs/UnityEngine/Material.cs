@@ -24,9 +24,6 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
-
         protected Texture() { }
     }
 
@@ -36,8 +33,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -75,26 +70,13 @@ namespace UnityEngine
             textureScales = new Dictionary<string, Vector2>(source.textureScales);
         }
 
-        /// <summary>The main colour, the "_Color" property.</summary>
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public bool HasProperty(string name) =>
-            colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name) || textureScales.ContainsKey(name);
-
         public void SetColor(string name, Color value) { colors[name] = value; }
         public Color GetColor(string name) => colors.TryGetValue(name, out Color value) ? value : Color.clear;
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
 
         public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture value) ? value : null;
 
         public void SetTextureScale(string name, Vector2 value) { textureScales[name] = value; }
-        public Vector2 GetTextureScale(string name) => textureScales.TryGetValue(name, out Vector2 value) ? value : new Vector2(1f, 1f);
     }
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
                 if (c.routine == routine) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in coroutines)

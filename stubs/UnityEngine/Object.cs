@@ -18,8 +18,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() => id;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -31,19 +29,14 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => !IsNull(o);
-
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, default, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Engine.Clone(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Engine.Clone(original, parent, false, default, default);
+            (T)Engine.Clone(original, true, position, rotation);
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
@@ -65,12 +58,6 @@ namespace UnityEngine
                     if (c is T t && !c.destroyed) found.Add(t);
             }
             return found.ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

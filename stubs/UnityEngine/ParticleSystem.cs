@@ -28,19 +28,19 @@ namespace UnityEngine
         public bool isPlaying => m_IsPlaying;
 
         /// <summary>Starts this system and, as the engine does by default, the systems below it.</summary>
-        public void Play(bool withChildren = true)
+        public void Play()
         {
-            foreach (ParticleSystem ps in Affected(withChildren)) ps.m_IsPlaying = true;
+            foreach (ParticleSystem ps in Affected()) ps.m_IsPlaying = true;
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop()
         {
-            foreach (ParticleSystem ps in Affected(withChildren)) ps.m_IsPlaying = false;
+            foreach (ParticleSystem ps in Affected()) ps.m_IsPlaying = false;
         }
 
-        IEnumerable<ParticleSystem> Affected(bool withChildren)
+        IEnumerable<ParticleSystem> Affected()
         {
-            if (!withChildren || gameObject == null) return new[] { this };
+            if (gameObject == null) return new[] { this };
             var all = new List<ParticleSystem> { this };
             foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true))
                 if (!ReferenceEquals(ps, this)) all.Add(ps);
@@ -93,9 +93,6 @@ namespace UnityEngine
                 while (list.Count <= index) list.Add(null);
                 list[index] = collider;
             }
-
-            public Component GetCollider(int index) =>
-                index >= 0 && index < ps.m_TriggerColliders.Count ? ps.m_TriggerColliders[index] : null;
         }
 
         /// <summary>A value that may vary over time; the stand-in keeps only its constant.</summary>

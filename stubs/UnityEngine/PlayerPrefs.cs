@@ -49,7 +49,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
 
         public static int GetInt(string key) => GetInt(key, 0);

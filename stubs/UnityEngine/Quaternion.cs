@@ -33,9 +33,6 @@ namespace UnityEngine
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static Quaternion Inverse(Quaternion q)
@@ -110,24 +107,6 @@ namespace UnityEngine
             }
             Vector3 c = Vector3.Cross(from, to);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float d = Dot(a, b);
-            if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-            if (d > 0.9995f)
-            {
-                return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t,
-                    a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-            }
-            float theta = (float)Math.Acos(d);
-            float s = (float)Math.Sin(theta);
-            float wa = (float)Math.Sin((1f - t) * theta) / s;
-            float wb = (float)Math.Sin(t * theta) / s;
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);

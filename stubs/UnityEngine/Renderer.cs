@@ -41,11 +41,10 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A projector (the ball's blob shadow): its size and material.</summary>
+    /// <summary>A projector (the ball's blob shadow): its size.</summary>
     public class Projector : Behaviour
     {
         public float orthographicSize { get; set; } = 10f;
-        public Material material { get; set; }
     }
 
     /// <summary>3D text: its string, colour and character size. Its visibility is its object's Renderer.</summary>

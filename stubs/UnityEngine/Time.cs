@@ -10,9 +10,5 @@ namespace UnityEngine
 
         public static float time => (float)now;
         public static float deltaTime => FrameTime;
-        public static float fixedDeltaTime => FrameTime;
-        public static float unscaledDeltaTime => FrameTime;
-        public static float timeScale = 1f;
-        public static int frameCount => frames;
     }
 }

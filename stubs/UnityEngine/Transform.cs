@@ -19,8 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == this) return;

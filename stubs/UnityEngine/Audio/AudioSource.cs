@@ -7,16 +7,12 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         private int m_Samples;
-        private int m_Channels = 1;
         private int m_Frequency = 44100;
 
         AudioClip() { }
 
         /// <summary>The length in seconds: samples / frequency.</summary>
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-        public int samples => m_Samples;
-        public int channels => m_Channels;
-        public int frequency => m_Frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -24,7 +20,6 @@ namespace UnityEngine
             {
                 name = name,
                 m_Samples = lengthSamples,
-                m_Channels = channels,
                 m_Frequency = frequency
             };
         }
@@ -32,7 +27,7 @@ namespace UnityEngine
 
     /// <summary>
     /// A source: it plays from Play() until Stop(), or, when not looping, until its clip's length of
-    /// game time has passed. One-shots are counted and the last one remembered.
+    /// game time has passed.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -42,7 +37,6 @@ namespace UnityEngine
             get { return m_Volume; }
             set { m_Volume = Mathf.Clamp01(value); }
         }
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
@@ -51,15 +45,6 @@ namespace UnityEngine
         private bool m_Playing;
         private float m_PlayStart;
         private AudioClip m_PlayingClip;
-        private int m_OneShotCount;
-        private AudioClip m_LastOneShot;
-        private float m_LastOneShotVolume;
-
-        /// <summary>How many one-shots were played.</summary>
-        public int oneShotCount => m_OneShotCount;
-        /// <summary>The clip of the last one-shot, and its volume scale.</summary>
-        public AudioClip lastOneShotClip => m_LastOneShot;
-        public float lastOneShotVolume => m_LastOneShotVolume;
 
         public bool isPlaying
         {
@@ -97,15 +82,10 @@ namespace UnityEngine
                 Debug.LogWarning("Can not play a disabled audio source");
                 return;
             }
-            if (clip == null) return;
-            m_OneShotCount++;
-            m_LastOneShot = clip;
-            m_LastOneShotVolume = volumeScale;
         }
     }
 
     public class AudioLowPassFilter : Behaviour
     {
-        public float cutoffFrequency { get; set; } = 5000f;
     }
 }

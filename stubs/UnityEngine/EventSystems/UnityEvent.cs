@@ -18,24 +18,9 @@ namespace UnityEngine.Events
 
         internal List<Delegate> listeners => m_Listeners ?? (m_Listeners = new List<Delegate>());
 
-        /// <summary>How many runtime listeners are attached.</summary>
-        public int listenerCount => m_Listeners == null ? 0 : m_Listeners.Count;
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners?.Clear();
-        }
-
         internal void Add(Delegate listener)
         {
             if (listener != null) listeners.Add(listener);
-        }
-
-        internal void Remove(Delegate listener)
-        {
-            if (m_Listeners == null) return;
-            int index = m_Listeners.LastIndexOf(listener);
-            if (index >= 0) m_Listeners.RemoveAt(index);
         }
 
         /// <summary>The listeners as they are when the event is invoked; changes during the call apply next time.</summary>
@@ -45,10 +30,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public UnityEvent() { }
-
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -63,10 +45,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public UnityEvent() { }
-
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -1,4 +1,4 @@
-// A stand-in of the Unity engine's Canvas, CanvasGroup (UnityEngine) and CanvasScaler (UnityEngine.UI), keeping state only: whether a canvas is shown and a group's alpha and input flags.
+// A stand-in of the Unity engine's Canvas, CanvasGroup (UnityEngine) and CanvasScaler (UnityEngine.UI), keeping state only: whether a canvas is shown and a group's alpha.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -15,8 +15,6 @@ namespace UnityEngine
             get { return m_Alpha; }
             set { m_Alpha = Mathf.Clamp01(value); }
         }
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
 
         private float m_Alpha = 1f;
     }

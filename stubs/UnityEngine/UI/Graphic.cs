@@ -12,10 +12,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         private Color m_Color = Color.white;
-        private bool m_RaycastTarget = true;
 
         /// <summary>Fills the mesh; a subclass may replace it (the engine calls it when it rebuilds the mesh).</summary>
         protected virtual void OnPopulateMesh(VertexHelper vh)
@@ -45,8 +43,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
             Filled = 3
         }
 
