@@ -51,6 +51,23 @@ namespace DeepJump.Tests
             return run;
         }
 
+        /// <summary>Lands on PART of the active floor, pressing its button first (where it has none, that press finds no contact).</summary>
+        public void Land(string part, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+                Do("touch collDown collButton", "wait 0.4", "touch collDown " + part, "wait 0.5");
+        }
+
+        /// <summary>From the menu: starts the level, lands on each of its floors and on the finish button.</summary>
+        public void PassLevel()
+        {
+            Do("tap", "wait 0.5");
+            Land("collTile", Scene.LevelFloors);
+            Do("touch collDown collFinish");
+        }
+
+        public static bool Active(string name) => GameObject.Find(name) != null;
+
         public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
         public static bool Shown(string name) => Session.Shown(GameObject.Find(name).GetComponent<Text>());

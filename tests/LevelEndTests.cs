@@ -9,15 +9,6 @@ namespace DeepJump.Tests
 {
     public class LevelEndTests
     {
-        /// <summary>Lands on n floors, pressing the button of a locked floor first (elsewhere the press finds no contact).</summary>
-        static string[] Floors(int n)
-        {
-            var commands = new List<string>();
-            for (int i = 0; i < n; i++)
-                commands.AddRange(new[] { "touch collDown collButton", "wait 0.4", "touch collDown collTile", "wait 0.5" });
-            return commands.ToArray();
-        }
-
         /// <summary>A launch at that level, with the menu up and no daily reward.</summary>
         static GameRun AtLevel(int level, int unlockedSkins = 1)
         {
@@ -29,30 +20,20 @@ namespace DeepJump.Tests
             return run;
         }
 
-        /// <summary>Plays the level to its finish, hits the button and waits for the level-passed screen (the chest popup closes itself).</summary>
-        static void PassLevel(GameRun run)
-        {
-            run.Do("tap", "wait 0.5");
-            run.Do(Floors(Scene.LevelFloors));
-            run.Do("touch collDown collFinish", "wait 7.5");
-        }
-
-        static bool Active(string name) => GameObject.Find(name) != null;
-
         static Transform Lock(int i) => GameObject.Find("FinishScene").transform.Find("lock" + i);
 
         static void AssertFailScreen(string percent)
         {
             Assert.Equal(percent + "% 完成", GameRun.Text("txtPercent"));
-            Assert.True(GameRun.Shown("txtPercent") && GameRun.Shown("txtReplay") && Active("btnRestart"));
-            Assert.False(Active("secondChance"));
+            Assert.True(GameRun.Shown("txtPercent") && GameRun.Shown("txtReplay") && GameRun.Active("btnRestart"));
+            Assert.False(GameRun.Active("secondChance"));
         }
 
         static void AssertSecondChance()
         {
             Assert.True(GameRun.Shown("txtContinue") && GameRun.Shown("txtSkip"));
             Assert.Equal("继续", GameRun.Text("txtContinue"));
-            Assert.False(GameRun.Shown("txtPercent") || Active("btnRestart"));
+            Assert.False(GameRun.Shown("txtPercent") || GameRun.Active("btnRestart"));
         }
 
         [Fact]
@@ -61,7 +42,7 @@ namespace DeepJump.Tests
             using (var run = GameRun.AtMenu())
             {
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(2));
+                run.Land("collTile", 2);
                 run.Do("touch collBody Spike", "wait 0.5");
 
                 AssertFailScreen("11");
@@ -70,7 +51,7 @@ namespace DeepJump.Tests
 
                 run.Do("click btnRestart", "wait 1");
                 Assert.True(GameRun.Find<Canvas>("canvasMain").enabled);
-                Assert.False(GameRun.Shown("txtPercent") || Active("btnRestart"));
+                Assert.False(GameRun.Shown("txtPercent") || GameRun.Active("btnRestart"));
                 Assert.Equal("2", GameRun.Text("txtScore"));
                 Assert.Equal("1", GameRun.Text("txtLevelCurrent"));
                 Assert.Equal(0f, GameRun.Find<Image>("imgProgressBar").fillAmount);
@@ -87,16 +68,16 @@ namespace DeepJump.Tests
             using (var run = GameRun.AtMenu())
             {
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(6));
+                run.Land("collTile", 6);
                 run.Do("touch collBody Spike", "wait 0.5");
                 AssertSecondChance();
 
                 int videos = RewardedVideo.PlayedCount;
                 run.Do("click btnContinue", "send UI_Controller videoCallBack", "wait 1");
                 Assert.Equal(videos + 1, RewardedVideo.PlayedCount);
-                Assert.False(Active("secondChance") || GameRun.Shown("txtPercent"));
+                Assert.False(GameRun.Active("secondChance") || GameRun.Shown("txtPercent"));
 
-                run.Do(Floors(1));
+                run.Land("collTile", 1);
                 Assert.Equal("7", GameRun.Text("txtScore"));
                 Assert.Equal("1", GameRun.Text("txtLevelCurrent"));
 
@@ -104,7 +85,7 @@ namespace DeepJump.Tests
                 AssertFailScreen("41");
 
                 run.Do("click btnRestart", "wait 1", "tap", "wait 0.5");
-                run.Do(Floors(6));
+                run.Land("collTile", 6);
                 run.Do("touch collBody Spike", "wait 0.5");
                 AssertSecondChance();
                 run.AssertNoException();
@@ -117,8 +98,8 @@ namespace DeepJump.Tests
             using (var run = GameRun.AtMenu())
             {
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(Scene.LevelFloors));
-                Assert.True(Active("FinishScene") && Active("jail"));
+                run.Land("collTile", Scene.LevelFloors);
+                Assert.True(GameRun.Active("FinishScene") && GameRun.Active("jail"));
                 for (int i = 1; i <= 3; i++) Assert.True(Lock(i).gameObject.activeSelf);
 
                 run.Do("touch collDown collFinish", "wait 2");
@@ -131,7 +112,7 @@ namespace DeepJump.Tests
                 run.Do("wait 5.5");
                 Assert.Equal("关卡", GameRun.Text("txtLevelPassTitle"));
                 Assert.Equal("1", GameRun.Text("txtLevelPassed"));
-                Assert.True(GameRun.Shown("txtLevelPassed") && GameRun.Shown("txtNext") && Active("btnNext"));
+                Assert.True(GameRun.Shown("txtLevelPassed") && GameRun.Shown("txtNext") && GameRun.Active("btnNext"));
                 Assert.Equal("下一关", GameRun.Text("txtNext"));
                 run.AssertNoException();
             }
@@ -142,14 +123,15 @@ namespace DeepJump.Tests
         {
             using (var run = GameRun.AtMenu())
             {
-                PassLevel(run);
+                run.PassLevel();
+                run.Do("wait 7.5");
                 run.Do("click btnNext", "wait 0.2");
                 Assert.True(GameRun.Find<JumpDownScene>("JumpDownScene").enabled);
-                Assert.False(Active("btnNext"));
+                Assert.False(GameRun.Active("btnNext"));
 
                 run.Do("wait 3");
                 Assert.False(GameRun.Find<JumpDownScene>("JumpDownScene").enabled);
-                Assert.False(Active("FinishScene"));
+                Assert.False(GameRun.Active("FinishScene"));
                 Assert.True(GameRun.Find<Canvas>("canvasMain").enabled);
                 Assert.Equal("2", GameRun.Text("txtLevelCurrent"));
                 Assert.Equal("3", GameRun.Text("txtLevelNext"));
@@ -166,7 +148,8 @@ namespace DeepJump.Tests
         {
             using (var run = AtLevel(3))
             {
-                PassLevel(run);
+                run.PassLevel();
+                run.Do("wait 7.5");
                 Assert.Equal(1, PlayerPrefs.GetInt("skin.2"));
                 Assert.Equal("skin.2", PlayerPrefs.GetString("Skins.current"));
                 Assert.Equal("3", GameRun.Text("txtLevelPassed"));
@@ -178,16 +161,16 @@ namespace DeepJump.Tests
                 Assert.Equal("", GameRun.Text("txtLevelCurrent"));
                 Assert.False(GameRun.Find<Canvas>("canvasMain").enabled);
 
-                run.Do(Floors(3));
+                run.Land("collTile", 3);
                 Assert.Equal(coins + 6, PlayerPrefs.GetInt("gameplay.coin"));
                 Assert.Equal((coins + 6).ToString(), GameRun.Text("txtCoin"));
 
-                run.Do(Floors(Scene.LevelFloors - 3));
+                run.Land("collTile", Scene.LevelFloors - 3);
                 run.Do("wait 1");
                 Assert.Equal(coins + 2 * Scene.LevelFloors, PlayerPrefs.GetInt("gameplay.coin"));
                 Assert.Equal("通关", GameRun.Text("txtLevelPassTitle"));
                 Assert.Equal("奖金", GameRun.Text("txtLevelPassed"));
-                Assert.True(GameRun.Shown("txtNext") && Active("btnNext"));
+                Assert.True(GameRun.Shown("txtNext") && GameRun.Active("btnNext"));
                 Assert.Single(Player.instance.GetSkinsGO());
                 Assert.False(Game_Controller.instance.bonusMode);
 
@@ -205,12 +188,12 @@ namespace DeepJump.Tests
             {
                 string[] replay = { "click btnRestart", "wait 1", "tap", "wait 0.5" };
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(5));
+                run.Land("collTile", 5);
                 run.Do("touch collBody Spike", "wait 0.5");
                 AssertFailScreen("29");
 
                 run.Do(replay);
-                run.Do(Floors(6));
+                run.Land("collTile", 6);
                 run.Do("touch collBody Spike", "wait 0.5");
                 AssertSecondChance();
                 run.Do("wait 3.3");
@@ -219,12 +202,12 @@ namespace DeepJump.Tests
                 AssertFailScreen("35");
 
                 run.Do(replay);
-                run.Do(Floors(6));
+                run.Land("collTile", 6);
                 run.Do("touch collBody Spike", "wait 0.5", "click btnSkip");
                 AssertFailScreen("35");
 
                 run.Do(replay);
-                run.Do(Floors(6));
+                run.Land("collTile", 6);
                 run.Do("touch collBody Spike", "wait 0.5", "send UI_Controller videoCallBackFail");
                 AssertFailScreen("35");
                 run.Do("wait 4");
@@ -239,7 +222,7 @@ namespace DeepJump.Tests
             using (var run = AtLevel(2))
             {
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(Scene.LevelFloors));
+                run.Land("collTile", Scene.LevelFloors);
                 Assert.False(Lock(1).gameObject.activeSelf);
                 Assert.True(Lock(2).gameObject.activeSelf && Lock(3).gameObject.activeSelf);
 
@@ -255,9 +238,9 @@ namespace DeepJump.Tests
             using (var run = AtLevel(3, Scene.BaseSkinCount))
             {
                 run.Do("tap", "wait 0.5");
-                run.Do(Floors(Scene.LevelFloors));
-                Assert.True(Active("FinishScene"));
-                Assert.False(Active("jail") || Lock(3).gameObject.activeSelf);
+                run.Land("collTile", Scene.LevelFloors);
+                Assert.True(GameRun.Active("FinishScene"));
+                Assert.False(GameRun.Active("jail") || Lock(3).gameObject.activeSelf);
 
                 run.Do("touch collDown collFinish", "wait 7.5");
                 Assert.Equal("3", GameRun.Text("txtLevelPassed"));

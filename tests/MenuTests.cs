@@ -29,8 +29,6 @@ namespace DeepJump.Tests
 
         static bool Enabled(string canvas) => GameRun.Find<Canvas>(canvas).enabled;
 
-        static bool Active(string name) => GameObject.Find(name) != null;
-
         [Fact]
         public void MenuShowsSavedProgressInChineseWithMusicAndOpensInputAfterTheDelay()
         {
@@ -48,8 +46,8 @@ namespace DeepJump.Tests
                 Assert.Equal("下一关", GameRun.Text("txtNext"));
                 Assert.Equal("通关成功", GameRun.Text("txtLevelPassed"));
                 Assert.Equal("确定", GameRun.Text("txtOK"));
-                Assert.False(Active("btnNoAds") || Active("btnLeader"));
-                Assert.True(Active("btnRate") && Active("btnSettings"));
+                Assert.False(GameRun.Active("btnNoAds") || GameRun.Active("btnLeader"));
+                Assert.True(GameRun.Active("btnRate") && GameRun.Active("btnSettings"));
                 AudioSource a = GameRun.Find<AudioSource>("musicA"), b = GameRun.Find<AudioSource>("musicB");
                 Assert.True(a.isPlaying && a.clip.name == "music0" && !b.isPlaying);
 
@@ -112,7 +110,7 @@ namespace DeepJump.Tests
                 Assert.Equal(1, PlayerPrefs.GetInt("skin.daily"));
                 run.Do("wait 0.4");
                 Assert.False(Enabled("canvasPopUps"));
-                Assert.True(Active("notifySkins"));
+                Assert.True(GameRun.Active("notifySkins"));
                 Assert.Equal("0", GameRun.Text("txtCoin"));
 
                 Relaunch(run, 1, Yesterday());
@@ -130,7 +128,7 @@ namespace DeepJump.Tests
             {
                 Relaunch(run, 1, "int gameplay.coin = 350");
                 run.Do("wait 1.5");
-                Assert.True(Active("notifySkins"));
+                Assert.True(GameRun.Active("notifySkins"));
                 run.Do("click btnSkins", "wait 0.5");
                 Assert.True(Enabled("canvasSkins"));
                 Assert.Equal("350", GameRun.Text("txtCoin"));
@@ -140,18 +138,18 @@ namespace DeepJump.Tests
                 Assert.Equal(1, PlayerPrefs.GetInt("skin.26"));
                 Assert.Equal("skin.26", PlayerPrefs.GetString("Skins.current"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Colors.currentIndex"));
-                Assert.True(Active("Ball skin.26(Clone)") && !Active("Ball skin.1(Clone)"));
+                Assert.True(GameRun.Active("Ball skin.26(Clone)") && !GameRun.Active("Ball skin.1(Clone)"));
                 Assert.Equal(350, PlayerPrefs.GetInt("gameplay.coin"));
 
                 run.Do("click uiSkin1");
                 Assert.Equal("skin.1", PlayerPrefs.GetString("Skins.current"));
                 Assert.Equal(0, PlayerPrefs.GetInt("Colors.currentIndex"));
-                Assert.True(Active("Ball skin.1(Clone)"));
+                Assert.True(GameRun.Active("Ball skin.1(Clone)"));
 
                 run.Do("click btnBackSkins", "wait 0.5");
                 Assert.True(Enabled("canvasMain") && !Enabled("canvasSkins"));
                 Assert.Equal(100, PlayerPrefs.GetInt("gameplay.coin"));
-                Assert.True(Active("notifySkins"));
+                Assert.True(GameRun.Active("notifySkins"));
                 run.AssertNoException();
             }
         }
@@ -163,7 +161,7 @@ namespace DeepJump.Tests
             {
                 Relaunch(run, 1, "int gameplay.coin = 99");
                 run.Do("wait 1.5");
-                Assert.False(Active("notifySkins"));
+                Assert.False(GameRun.Active("notifySkins"));
                 run.Do("click btnSkins", "wait 0.5", "click uiSkin25", "wait 0.1");
                 Assert.Equal("金币不足", GameRun.Text("txtCoin"));
                 Assert.Equal(0, PlayerPrefs.GetInt("skin.25"));
@@ -179,7 +177,7 @@ namespace DeepJump.Tests
                 run.Do("click btnBackSkins", "wait 0.5");
                 Relaunch(run, 1, "int gameplay.coin = 100");
                 run.Do("wait 1.5");
-                Assert.True(Active("notifySkins"));
+                Assert.True(GameRun.Active("notifySkins"));
                 run.Do("click btnSkins", "wait 0.5", "click uiSkin26", "wait 1.5", "click uiSkin25", "wait 0.1");
                 Assert.Equal("0", GameRun.Text("txtCoin"));
                 Assert.Equal("skin.25", PlayerPrefs.GetString("Skins.current"));
@@ -194,20 +192,20 @@ namespace DeepJump.Tests
             {
                 Relaunch(run, 1, "int gameplay.coin = 350");
                 run.Do("wait 1.5");
-                Assert.True(Active("notifyEnviros"));
-                Assert.True(Active("enviro.city.dynamic(Clone)"));
+                Assert.True(GameRun.Active("notifyEnviros"));
+                Assert.True(GameRun.Active("enviro.city.dynamic(Clone)"));
                 run.Do("click btnEnviro", "wait 0.5");
                 Assert.True(Enabled("canvasEnviro"));
                 run.Do("click uiEnviro2", "wait 0.6");
                 Assert.Equal("150", GameRun.Text("txtCoin"));
                 Assert.Equal(1, PlayerPrefs.GetInt("enviro.space"));
                 Assert.Equal("enviro.space", PlayerPrefs.GetString("Enviro.current"));
-                Assert.True(Active("enviro.space.static(Clone)") && Active("enviro.space.dynamic(Clone)"));
-                Assert.False(Active("enviro.city.static(Clone)") || Active("enviro.city.dynamic(Clone)"));
+                Assert.True(GameRun.Active("enviro.space.static(Clone)") && GameRun.Active("enviro.space.dynamic(Clone)"));
+                Assert.False(GameRun.Active("enviro.city.static(Clone)") || GameRun.Active("enviro.city.dynamic(Clone)"));
 
                 run.Do("click btnBackEnviro", "wait 0.5");
                 Assert.Equal(150, PlayerPrefs.GetInt("gameplay.coin"));
-                Assert.False(Active("notifyEnviros"));
+                Assert.False(GameRun.Active("notifyEnviros"));
                 Transform beat = GameRun.Find<Transform>("beat0");
                 run.Do("tap", "wait 0.5", "touch collDown collTile", "wait 0.05");
                 Assert.True(beat.localScale.x > 1.05f);
@@ -225,14 +223,14 @@ namespace DeepJump.Tests
             {
                 Relaunch(run, 1, "int gameplay.coin = 199");
                 run.Do("wait 1.5");
-                Assert.False(Active("notifyEnviros"));
+                Assert.False(GameRun.Active("notifyEnviros"));
                 run.Do("click btnEnviro", "wait 0.5", "click uiEnviro2", "wait 0.1");
                 Assert.Equal("金币不足", GameRun.Text("txtCoin"));
                 Assert.Equal(0, PlayerPrefs.GetInt("enviro.space"));
                 Assert.Equal("enviro.city", PlayerPrefs.GetString("Enviro.current"));
                 run.Do("click uiEnviro1", "wait 1");
                 Assert.Equal("199", GameRun.Text("txtCoin"));
-                Assert.True(Active("enviro.city.dynamic(Clone)"));
+                Assert.True(GameRun.Active("enviro.city.dynamic(Clone)"));
                 run.AssertNoException();
             }
         }

@@ -18,13 +18,6 @@ namespace DeepJump.Tests
             return run;
         }
 
-        /// <summary>Presses the active floor's button if it has one, then lands on PART of it.</summary>
-        static void Land(GameRun run, string part, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-                run.Do("touch collDown collButton", "wait 0.4", "touch collDown " + part, "wait 0.4");
-        }
-
         static float PivotAngle => Mathf.DeltaAngle(0f, GameObject.Find("Pivot").transform.eulerAngles.y);
         static float BallY => Player.instance.transform.position.y;
         static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
@@ -170,9 +163,9 @@ namespace DeepJump.Tests
             // A plain tile between perfects starts the count again.
             using (GameRun run = Playing(2))
             {
-                Land(run, "collPerfect", 3);
-                Land(run, "collTile");
-                Land(run, "collPerfect");
+                run.Land("collPerfect", 3);
+                run.Land("collTile");
+                run.Land("collPerfect");
                 Assert.Equal("9", GameRun.Text("txtScore"));
                 Assert.True(Count<Spike>() > 0);
                 run.AssertNoException();
@@ -180,24 +173,24 @@ namespace DeepJump.Tests
             // A platform bounce does not.
             using (GameRun run = Playing(2))
             {
-                Land(run, "collPerfect", 3);
-                Land(run, "collPlatform");
-                Land(run, "collPerfect");
+                run.Land("collPerfect", 3);
+                run.Land("collPlatform");
+                run.Land("collPerfect");
                 Assert.Equal(0, Count<Spike>());
                 run.AssertNoException();
             }
             // The fourth perfect must come before floor 17 - 4 = 13 is reached.
             using (GameRun run = Playing(2))
             {
-                Land(run, "collTile", 9);
-                Land(run, "collPerfect", 4);
+                run.Land("collTile", 9);
+                run.Land("collPerfect", 4);
                 Assert.Equal(0, Count<Spike>());
                 run.AssertNoException();
             }
             using (GameRun run = Playing(2))
             {
-                Land(run, "collTile", 10);
-                Land(run, "collPerfect", 4);
+                run.Land("collTile", 10);
+                run.Land("collPerfect", 4);
                 Assert.True(Count<Spike>() > 0);
                 run.AssertNoException();
             }
@@ -254,7 +247,7 @@ namespace DeepJump.Tests
         {
             using (GameRun run = Playing(2))
             {
-                Land(run, "collTile", 2);
+                run.Land("collTile", 2);
                 Chest chest = UnityEngine.Object.FindObjectsOfType<Chest>()[0];
                 Assert.Null(GameObject.Find("chestSlot1"));
                 run.Do("touch collDown collTile", "wait 0.4");
@@ -265,7 +258,7 @@ namespace DeepJump.Tests
                 Assert.NotNull(GameObject.Find("chestSlot1"));
                 Assert.Null(GameObject.Find("chestSlot2"));
 
-                Land(run, "collTile", 14);
+                run.Land("collTile", 14);
                 run.Do("touch collDown collFinish", "wait 2.5");
                 Assert.True(GameRun.Find<Canvas>("canvasChestReward").enabled);
                 Assert.Equal("+10", GameRun.Text("txtChestCoins"));
@@ -289,7 +282,7 @@ namespace DeepJump.Tests
         {
             using (GameRun run = Playing(2))
             {
-                Land(run, "collTile", 17);
+                run.Land("collTile", 17);
                 run.Do("touch collDown collFinish", "wait 2", "click btnChestOK", "wait 0.5");
                 Assert.Contains("click btnChestOK: the button is disabled", run.Output.ToString());
                 Assert.True(GameRun.Find<Canvas>("canvasChestReward").enabled);

@@ -18,15 +18,6 @@ namespace DeepJump.Tests
             return console;
         }
 
-        // Lands on every floor (its button first, where it has one) and on the finish button.
-        static void FinishLevel(GameRun run)
-        {
-            run.Do("tap", "wait 1");
-            for (int i = 0; i < Host.Scene.LevelFloors; i++)
-                run.Do("touch collDown collButton", "wait 0.3", "touch collDown collTile", "wait 0.6");
-            run.Do("touch collDown collFinish", "wait 3");
-        }
-
         static void SetPrefs(GameRun run, int level, int baseSkinsUnlocked)
         {
             PlayerPrefs.SetInt("gameplay.level", level);
@@ -64,7 +55,8 @@ namespace DeepJump.Tests
                 Assert.Null(GameObject.Find("btnLeader"));
 
                 run.Do("tap", "wait 1", "touch collDown collTile", "wait 1", "touch collBody Spike", "wait 5", "click btnRestart", "wait 2");
-                FinishLevel(run);
+                run.PassLevel();
+                run.Do("wait 3");
                 UI_Controller.instance.BtnClick("buy");
                 UI_Controller.instance.BtnClick("leader");
 
@@ -109,7 +101,8 @@ namespace DeepJump.Tests
                 Assert.Equal(Color_Controller.instance.Get_ActiveData().colorFloorChest.colorMain, chestFloor.GetColor("_Color"));
 
                 SetPrefs(run, 3, Host.Scene.BaseSkinCount);
-                FinishLevel(run);
+                run.PassLevel();
+                run.Do("wait 3");
 
                 Assert.NotEqual(0, PlayerPrefs.GetInt("Colors.currentIndex"));
                 Assert.Equal("skin.1", PlayerPrefs.GetString("Skins.current"));
@@ -127,13 +120,15 @@ namespace DeepJump.Tests
             {
                 // A second level of its group: nothing is unlocked and the theme stays.
                 SetPrefs(run, 2, Host.Scene.BaseSkinCount);
-                FinishLevel(run);
+                run.PassLevel();
+                run.Do("wait 3");
                 Assert.Equal(0, PlayerPrefs.GetInt("Colors.currentIndex"));
                 Assert.Equal(3, PlayerPrefs.GetInt("gameplay.level"));
 
                 // A third level with the 24th base skin still locked frees it, and its theme comes with it.
                 SetPrefs(run, 3, Host.Scene.BaseSkinCount - 1);
-                FinishLevel(run);
+                run.PassLevel();
+                run.Do("wait 3");
                 Assert.Equal(1, PlayerPrefs.GetInt("skin.24"));
                 Assert.Equal("skin.24", PlayerPrefs.GetString("Skins.current"));
                 Assert.Equal(23 % 3, PlayerPrefs.GetInt("Colors.currentIndex"));
@@ -151,7 +146,8 @@ namespace DeepJump.Tests
                 run.Do("wait 3", "click btnSkins", "wait 1", "click uiSkin25", "wait 0.5", "click btnBackSkins", "wait 1",
                     "click btnEnviro", "wait 1", "click uiEnviro2", "wait 0.5", "click btnBackEnviro", "wait 1",
                     "click btnSettings", "wait 1", "click btnSound", "click btnVibro", "wait 1");
-                FinishLevel(run);
+                run.PassLevel();
+                run.Do("wait 3");
 
                 run.Restart();
                 run.Do("wait 3");
