@@ -75,6 +75,7 @@ namespace DeepJump.Tests
                 Assert.Contains("click btnOK: the button is disabled", run.Output.ToString());
                 Assert.True(Enabled("canvasPopUps"));
                 Assert.False(GameRun.Shown("txtScore"));
+                Assert.Equal("第2天", GameRun.Find<Transform>("day2").Find("txtDay").GetComponent<Text>().text);
                 run.Do("wait 1.4");
                 Assert.Equal("0", GameRun.Text("txtCoin"));
                 run.Do("wait 0.2");

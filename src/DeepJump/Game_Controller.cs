@@ -124,7 +124,7 @@ namespace DeepJump
 				}
 				if (item.text.Contains("DAY 2"))
                 {
-					item.text = "关闭视频";
+					item.text = "第2天";
 				}
 				if (item.text.Contains("DAY 3"))
 					{
