@@ -1,6 +1,7 @@
 // Plays the engine's part for one run of the game: builds and loads the scene, runs frames, and turns
 // the typed commands into the touches, clicks and collisions the engine would deliver.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -164,7 +165,7 @@ namespace DeepJump.Host
             Engine.Step();
         }
 
-        /// <summary>Prints what the screen shows: the enabled canvases, the texts and the filled images.</summary>
+        /// <summary>Prints what the screen shows: the enabled canvases, the texts, the filled images and the scene.</summary>
         void State()
         {
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "state at {0:F2} s", Time.time));
@@ -175,7 +176,43 @@ namespace DeepJump.Host
             foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>())
                 if (image.type == Image.Type.Filled)
                     output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  image {0}: fill {1:F2}", image.name, image.fillAmount));
+            SceneState();
         }
+
+        /// <summary>Prints what the scene shows beside the UI, read from its objects: the tower, the balls, the background, the theme, the music, the settings icons and the notifications.</summary>
+        void SceneState()
+        {
+            Transform pivot = (Transform)Scene.Get(Game_Controller.instance, "trPivot");
+            output.WriteLine("  tower: turned " + Angle(pivot.localEulerAngles.y));
+            foreach (Skin3D ball in (List<Skin3D>)Scene.Get(Player.instance, "skins3D"))
+                output.WriteLine("  ball: " + Scene.Get(ball, "ID") + ", spin " + Angle(ball.transform.Find("mesh").localEulerAngles.z));
+            Transform parallax = BackGround.instance.transform.Find("content_dynamic");
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  background: {0}, shifted {1:F4}", ((Enviro)Scene.Get(BackGround.instance, "enviro")).ID, parallax.localPosition.x));
+
+            Color_Controller colors = Color_Controller.instance;
+            ColorData theme = ((ColorData[])Scene.Get(colors, "colors"))[PlayerPrefs.GetInt("Colors.currentIndex")];
+            output.WriteLine("  theme: " + theme.name + ", camera " + Hex(Camera.main.backgroundColor) + ", fog " + Hex(RenderSettings.fogColor)
+                + ", progress " + Hex(((Image)Scene.Get(colors, "imgProgress")).color) + ", texts " + Hex(((Text[])Scene.Get(colors, "textsUI"))[0].color));
+
+            Music_Controller music = Music_Controller.instance;
+            AudioSource current = (AudioSource)Scene.Get(music, "current_source");
+            AudioSource playing = current != null && current.isPlaying ? current : music.a_source.isPlaying ? music.a_source : music.b_source.isPlaying ? music.b_source : null;
+            output.WriteLine("  music: " + (playing != null ? playing.clip.name : "none") + " playing, low-pass " + (music.filter_a.enabled ? "on" : "off"));
+
+            UI_Controller ui = UI_Controller.instance;
+            output.WriteLine("  settings: sound " + Icon(ui, "imgAudio", "spAudioEnabled") + ", music " + Icon(ui, "imgMusic", "spMusicEnabled") + ", vibration " + Icon(ui, "imgVibro", "spVibroEnabled"));
+            output.WriteLine("  notify: skins " + Shown(ui, "goNotifySkins") + ", environments " + Shown(ui, "goNotifyEnviros"));
+        }
+
+        static string Angle(float degrees) => Mathf.DeltaAngle(0f, degrees).ToString("F2", CultureInfo.InvariantCulture);
+
+        static string Hex(Color c) => string.Format("#{0:X2}{1:X2}{2:X2}", Byte(c.r), Byte(c.g), Byte(c.b));
+
+        static int Byte(float value) => (int)Math.Round(Mathf.Clamp01(value) * 255f);
+
+        static string Icon(UI_Controller ui, string image, string enabledSprite) => ((Image)Scene.Get(ui, image)).sprite == (Sprite)Scene.Get(ui, enabledSprite) ? "on" : "off";
+
+        static string Shown(UI_Controller ui, string notify) => ((GameObject)Scene.Get(ui, notify)).activeSelf ? "shown" : "hidden";
 
         static EventSystem EnabledEventSystem()
         {
