@@ -20,11 +20,6 @@ namespace DeepJump
 
         private const string PRODUCT_NO_ADS = "deepjump.noads";
 
-        // An interstitial is shown at every interEvery-th check (1: at every check).
-        [SerializeField] private int interEvery = 1;
-
-        private int interChecks;
-
         public event RewardDel OnReward;
         public event RewardDel OnRewardFail;
         #endregion
@@ -56,17 +51,12 @@ namespace DeepJump
         }
 
         /// <summary>
-        /// Counts a chance to show an interstitial and shows one at every interEvery-th chance,
-        /// or at once when forced; never once no-ads is owned.
+        /// Shows an interstitial unless no-ads is owned.
         /// </summary>
         public void Check_Inter(bool _force)
         {
             if (Is_NoAds()) return;
 
-            interChecks++;
-            if (!_force && interChecks < interEvery) return;
-
-            interChecks = 0;
             Interstitials.Show();
         }
 
