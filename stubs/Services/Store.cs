@@ -2,7 +2,6 @@
 // bought before. Here a purchase answers unpaid, and restore finds nothing, unless a test sets
 // AnswerPaid.
 using System;
-using System.Collections.Generic;
 
 namespace Services
 {
@@ -14,25 +13,18 @@ namespace Services
         /// </summary>
         public static bool AnswerPaid = false;
 
-        private static readonly List<string> owned = new List<string>();
-
         /// <summary>Buys productId and reports through onResult whether it was paid.</summary>
         public static void Purchase(string productId, Action<bool> onResult)
         {
-            bool paid = AnswerPaid;
-            if (paid && !owned.Contains(productId))
-                owned.Add(productId);
-
-            Console.WriteLine("[Services] Store: purchase of " + productId + " answered " + (paid ? "paid" : "unpaid"));
-            onResult(paid);
+            Console.WriteLine("[Services] Store: purchase of " + productId + " answered " + (AnswerPaid ? "paid" : "unpaid"));
+            onResult(AnswerPaid);
         }
 
-        /// <summary>Reports through onResult the ids of the products bought before.</summary>
+        /// <summary>Reports through onResult the ids of the products bought before: none.</summary>
         public static void Restore(Action<string[]> onResult)
         {
-            string[] found = owned.ToArray();
-            Console.WriteLine("[Services] Store: restore found " + found.Length + " purchase(s)");
-            onResult(found);
+            Console.WriteLine("[Services] Store: restore found 0 purchase(s)");
+            onResult(new string[0]);
         }
     }
 }
