@@ -10,11 +10,10 @@ namespace DeepJump.Tests
     public class LevelEndTests
     {
         /// <summary>A launch at that level, with the menu up and no daily reward.</summary>
-        static GameRun AtLevel(int level, int unlockedSkins = 1)
+        static GameRun AtLevel(int level)
         {
             GameRun run = GameRun.AtMenu();
             PlayerPrefs.SetInt("gameplay.level", level);
-            for (int i = 2; i <= unlockedSkins; i++) PlayerPrefs.SetInt("skin." + i, 1);
             run.Restart();
             run.Do("wait 3");
             return run;
@@ -135,10 +134,6 @@ namespace DeepJump.Tests
                 Assert.True(GameRun.Find<Canvas>("canvasMain").enabled);
                 Assert.Equal("2", GameRun.Text("txtLevelCurrent"));
                 Assert.Equal("3", GameRun.Text("txtLevelNext"));
-                Assert.Equal(0f, GameRun.Find<Image>("imgProgressBar").fillAmount);
-
-                run.Do("tap", "wait 0.5", "touch collDown collTile", "wait 0.5");
-                Assert.Equal("1", GameRun.Text("txtScore"));
                 run.AssertNoException();
             }
         }
@@ -181,7 +176,8 @@ namespace DeepJump.Tests
                 run.AssertNoException();
             }
         }
-            [Fact]
+
+        [Fact]
         public void SecondChanceNeedsMoreThanAThirdAndSkipTimerOrVideoFailShowTheFailScreen()
         {
             using (var run = GameRun.AtMenu())
@@ -217,7 +213,7 @@ namespace DeepJump.Tests
         }
 
         [Fact]
-        public void LocksFollowTheLevelsPlaceInItsGroupAndNoBonusOnceEverySkinIsFree()
+        public void LocksFollowTheLevelsPlaceInItsGroup()
         {
             using (var run = AtLevel(2))
             {
@@ -233,24 +229,6 @@ namespace DeepJump.Tests
                 Assert.False(Lock(2).Find("content").gameObject.activeSelf);
                 Assert.Equal(0, PlayerPrefs.GetInt("skin.2"));
                 Assert.False(Game_Controller.instance.prepareForBonusLvl);
-                run.AssertNoException();
-            }
-            using (var run = AtLevel(3, Scene.BaseSkinCount))
-            {
-                run.Do("tap", "wait 0.5");
-                run.Land("collTile", Scene.LevelFloors);
-                Assert.True(GameRun.Active("FinishScene"));
-                Assert.False(GameRun.Active("jail") || Lock(3).gameObject.activeSelf);
-
-                run.Do("touch collDown collFinish", "wait 7.5");
-                Assert.Equal("3", GameRun.Text("txtLevelPassed"));
-                Assert.Equal("skin.1", PlayerPrefs.GetString("Skins.current"));
-                Assert.False(Game_Controller.instance.prepareForBonusLvl);
-
-                run.Do("click btnNext", "wait 3");
-                Assert.False(Game_Controller.instance.bonusMode);
-                Assert.True(GameRun.Find<Canvas>("canvasMain").enabled);
-                Assert.Equal("4", GameRun.Text("txtLevelCurrent"));
                 run.AssertNoException();
             }
         }

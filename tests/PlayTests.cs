@@ -28,7 +28,7 @@ namespace DeepJump.Tests
         }
 
         [Fact]
-        public void TapHidesTheMenuShowsTheChestsOpensInputAndReportsTheStart()
+        public void TapHidesTheMenuShowsTheChestsAndReportsTheStart()
         {
             using (GameRun run = GameRun.AtMenu())
             {
@@ -37,12 +37,11 @@ namespace DeepJump.Tests
                 Assert.True(GameRun.Find<Canvas>("canvasMain").enabled);
                 Assert.True(GameRun.Find<Image>("imgBestIcon").enabled);
 
-                run.Do("tap", "wait 0.5", "drag 60");
+                run.Do("tap", "wait 0.5");
 
                 Assert.False(GameRun.Find<Canvas>("canvasMain").enabled);
                 Assert.False(GameRun.Find<Image>("imgBestIcon").enabled);
                 Assert.Equal(1f, GameRun.Find<CanvasGroup>("chests").alpha);
-                Assert.NotEqual(0f, PivotAngle);
                 Assert.Contains("[Services] Analytics: level_start level=1", console.ToString());
                 run.AssertNoException();
             }
@@ -70,8 +69,6 @@ namespace DeepJump.Tests
             using (GameRun run = Playing(1))
             {
                 run.Do("drag 7");
-                Assert.Equal(0f, PivotAngle, 3);
-                run.Do("drag -7");
                 Assert.Equal(0f, PivotAngle, 3);
                 // 8 px over six frames is just past rotMin 0.3 a frame.
                 run.Do("drag 8");

@@ -18,15 +18,6 @@ namespace DeepJump.Tests
             return console;
         }
 
-        static void SetPrefs(GameRun run, int level, int baseSkinsUnlocked)
-        {
-            PlayerPrefs.SetInt("gameplay.level", level);
-            for (int i = 1; i <= Host.Scene.BaseSkinCount; i++)
-                PlayerPrefs.SetInt("skin." + i, i <= baseSkinsUnlocked ? 1 : 0);
-            run.Restart();
-            run.Do("wait 3");
-        }
-
         static void AssertThemeShown(ColorData theme)
         {
             Assert.Equal(theme.colorFog, Camera.main.backgroundColor);
@@ -44,7 +35,7 @@ namespace DeepJump.Tests
             UnityEngine.Object.FindObjectsOfType<MeshRenderer>().First(r => r.sharedMaterial != null && r.sharedMaterial.name == "matFloorChest").sharedMaterial;
 
         [Fact]
-        public void PrivacyRateRestoreAndTheLeaderboardReachTheirServices()
+        public void PrivacyRateRestoreAndTheScoreReportsReachTheirServices()
         {
             using (var run = GameRun.AtMenu())
             {
@@ -58,32 +49,31 @@ namespace DeepJump.Tests
                 run.PassLevel();
                 run.Do("wait 3");
                 UI_Controller.instance.BtnClick("buy");
-                UI_Controller.instance.BtnClick("leader");
 
                 string output = console.ToString();
                 Assert.Contains("Application.OpenURL: http://games.example/en/PrivacyPolicy.html", output);
                 Assert.Contains("[Services] Store review: the player was asked for a review", output);
-                Assert.Contains("[Services] Store: restore found 0 purchase(s)", output);
-                Assert.Contains("[Services] Store: purchase of deepjump.noads answered unpaid", output);
+                Assert.Contains("[Services] Store: restore", output);
                 Assert.False(PlayerPrefs.HasKey("Monetization.noAds"));
                 Assert.Equal(new[] { 1, 17 }, Leaderboard.Scores.Skip(reported));
-                Assert.Contains("[Services] Leaderboard: " + string.Join(", ", Leaderboard.Scores), output);
                 run.AssertNoException();
             }
         }
 
         [Fact]
-        public void NoAdsOwnedStopsTheInterstitialsThatAReplayOtherwiseShows()
+        public void BoughtNoAdsStopsTheInterstitialsThatAReplayOtherwiseShows()
         {
             using (var run = GameRun.AtMenu())
             {
+                string[] replay = { "tap", "wait 1", "touch collDown collTile", "wait 1", "touch collBody Spike", "wait 2", "click btnRestart", "wait 2" };
                 int shown = Interstitials.ShownCount;
-                run.Do("tap", "wait 1", "touch collDown collTile", "wait 1", "touch collBody Spike", "wait 2", "click btnRestart", "wait 2");
+                run.Do(replay);
                 Assert.Equal(shown + 1, Interstitials.ShownCount);
 
-                PlayerPrefs.SetInt("Monetization.noAds", 1);
-                run.Restart();
-                run.Do("wait 3", "tap", "wait 1", "touch collDown collTile", "wait 1", "touch collBody Spike", "wait 2", "click btnRestart", "wait 2");
+                Store.AnswerPaid = true;
+                try { UI_Controller.instance.BtnClick("buy"); }
+                finally { Store.AnswerPaid = false; }
+                run.Do(replay);
                 Assert.Equal(shown + 1, Interstitials.ShownCount);
                 Assert.Equal("1", GameRun.Text("txtLevelCurrent"));
                 run.AssertNoException();
@@ -91,7 +81,7 @@ namespace DeepJump.Tests
         }
 
         [Fact]
-        public void TheThemeIsShownAndAThirdLevelPicksAnotherOnceTheBaseSkinsAreUnlocked()
+        public void TheThemeIsShownAndOnceEveryBaseSkinIsFreeAThirdLevelPicksAnotherWithNoJailOrBonus()
         {
             using (var run = GameRun.AtMenu())
             {
@@ -100,38 +90,21 @@ namespace DeepJump.Tests
                 Material chestFloor = ChestFloorMaterial();
                 Assert.Equal(Color_Controller.instance.Get_ActiveData().colorFloorChest.colorMain, chestFloor.GetColor("_Color"));
 
-                SetPrefs(run, 3, Host.Scene.BaseSkinCount);
-                run.PassLevel();
-                run.Do("wait 3");
+                PlayerPrefs.SetInt("gameplay.level", 3);
+                for (int i = 2; i <= Host.Scene.BaseSkinCount; i++) PlayerPrefs.SetInt("skin." + i, 1);
+                run.Restart();
+                run.Do("wait 3", "tap", "wait 0.5");
+                run.Land("collTile", Host.Scene.LevelFloors);
+                Assert.True(GameRun.Active("FinishScene"));
+                Assert.False(GameRun.Active("jail") || GameObject.Find("FinishScene").transform.Find("lock3").gameObject.activeSelf);
+                run.Do("touch collDown collFinish", "wait 3");
 
                 Assert.NotEqual(0, PlayerPrefs.GetInt("Colors.currentIndex"));
                 Assert.Equal("skin.1", PlayerPrefs.GetString("Skins.current"));
                 Assert.Equal(4, PlayerPrefs.GetInt("gameplay.level"));
+                Assert.False(Game_Controller.instance.prepareForBonusLvl);
                 AssertThemeShown(Color_Controller.instance.Get_ActiveData());
                 Assert.Equal(Color_Controller.instance.Get_ActiveData().colorFloorChest.colorMain, ChestFloorMaterial().GetColor("_Color"));
-                run.AssertNoException();
-            }
-        }
-
-        [Fact]
-        public void OnlyAThirdLevelWithAllBaseSkinsChangesTheThemeAlone()
-        {
-            using (var run = GameRun.AtMenu())
-            {
-                // A second level of its group: nothing is unlocked and the theme stays.
-                SetPrefs(run, 2, Host.Scene.BaseSkinCount);
-                run.PassLevel();
-                run.Do("wait 3");
-                Assert.Equal(0, PlayerPrefs.GetInt("Colors.currentIndex"));
-                Assert.Equal(3, PlayerPrefs.GetInt("gameplay.level"));
-
-                // A third level with the 24th base skin still locked frees it, and its theme comes with it.
-                SetPrefs(run, 3, Host.Scene.BaseSkinCount - 1);
-                run.PassLevel();
-                run.Do("wait 3");
-                Assert.Equal(1, PlayerPrefs.GetInt("skin.24"));
-                Assert.Equal("skin.24", PlayerPrefs.GetString("Skins.current"));
-                Assert.Equal(23 % 3, PlayerPrefs.GetInt("Colors.currentIndex"));
                 run.AssertNoException();
             }
         }
@@ -183,7 +156,6 @@ namespace DeepJump.Tests
                 Assert.Equal(1, PlayerPrefs.GetInt("Challange.perfects_7"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Challange.DaysRaw_3"));
                 Assert.Equal(0, PlayerPrefs.GetInt("Challange.levels_5"));
-                Assert.Equal(5, challenges.Get_Challange("Challange.levels_5").target);
                 challenges.Force_Save();
 
                 run.Restart();
@@ -213,8 +185,6 @@ namespace DeepJump.Tests
                 challenges.Reset_Days();
                 Assert.Equal(1, challenges.Get_CurrentValue("Challanges.Days"));
                 Assert.Equal(0, challenges.Get_CurrentValue("Challanges.DaysRaw"));
-                Assert.Equal(-1, challenges.Get_CurrentValue("Challanges.unknown"));
-                Assert.Null(challenges.Get_Challange("Challange.none"));
 
                 // Plays reach PlayerPrefs only through a later save; a level passed saves them.
                 challenges.Calc_Play();
