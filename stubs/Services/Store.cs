@@ -1,6 +1,6 @@
 // Stands in for the app store's in-app purchases: buying a product and restoring the products
-// bought before. Here a purchase answers unpaid, and restore finds nothing, unless a test sets
-// AnswerPaid.
+// bought before. Here a purchase answers unpaid unless a test sets AnswerPaid, and restore finds
+// nothing.
 using System;
 
 namespace Services
