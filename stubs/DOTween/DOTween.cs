@@ -1,7 +1,7 @@
 // Replacement of the DOTween library (DG.Tweening), written for this project's calls only:
 // DOTween.To for floats and colours, DOTween.Kill by target, and the list of running tweens that
-// the engine stand-in advances once per frame (TweenManager.Update) and drops on a scene reset
-// (TweenManager.Reset).
+// the engine stand-in advances once per frame (TweenRunner.Update) and drops on a scene reset
+// (TweenRunner.Reset).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,31 +31,16 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Kills the tweens whose target is targetOrId; with complete, sends them to their
-        /// end first (firing their callbacks). Returns how many were killed.</summary>
+        /// <summary>Kills the tweens whose target is targetOrId (complete is ignored: src/ never
+        /// passes true). Returns how many were killed.</summary>
         public static int Kill(object targetOrId, bool complete = false)
         {
-            return TweenRunner.Kill(targetOrId, complete);
+            return TweenRunner.Kill(targetOrId);
         }
     }
 
-    /// <summary>The engine stand-in's hook: called once per frame and on a scene reset.</summary>
-    internal static class TweenManager
-    {
-        /// <summary>Advances every running tween by deltaTime seconds.</summary>
-        internal static void Update(float deltaTime)
-        {
-            TweenRunner.Update(deltaTime);
-        }
-
-        /// <summary>Drops all tweens.</summary>
-        internal static void Reset()
-        {
-            TweenRunner.Reset();
-        }
-    }
-
-    /// <summary>The running tweens, in creation order.</summary>
+    /// <summary>The running tweens, in creation order. The engine stand-in calls Update once per
+    /// frame and Reset on a scene reset.</summary>
     internal static class TweenRunner
     {
         static readonly List<Tween> active = new List<Tween>();
@@ -81,22 +66,15 @@ namespace DG.Tweening
             active.RemoveAll(t => t.killed);
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             if (target == null) return 0;
             var found = new List<Tween>();
             foreach (Tween t in active) if (!t.killed && SameTarget(t.target, target)) found.Add(t);
             foreach (Tween t in pending) if (!t.killed && SameTarget(t.target, target)) found.Add(t);
-            int count = 0;
-            foreach (Tween t in found)
-            {
-                if (t.killed) continue;
-                if (complete) t.Complete();
-                t.killed = true;
-                count++;
-            }
+            foreach (Tween t in found) t.killed = true;
             pending.RemoveAll(t => t.killed);
-            return count;
+            return found.Count;
         }
 
         internal static void Reset()
@@ -136,16 +114,6 @@ namespace DG.Tweening
         internal static Color Lerp(Color a, Color b, float k)
         {
             return new Color(Lerp(a.r, b.r, k), Lerp(a.g, b.g, k), Lerp(a.b, b.b, k), Lerp(a.a, b.a, k));
-        }
-
-        internal static float Snap(float v, bool snapping)
-        {
-            return snapping ? (float)System.Math.Round(v) : v;
-        }
-
-        internal static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3(Snap(v.x, true), Snap(v.y, true), Snap(v.z, true)) : v;
         }
 
         /// <summary>Difference from a to b in degrees, brought into -180..180.</summary>

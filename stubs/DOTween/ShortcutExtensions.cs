@@ -10,17 +10,17 @@ namespace DG.Tweening
     {
         // ------------------------------------------------------------------ kill
 
-        /// <summary>Kills the tweens whose target is this component; with complete, sends them to
-        /// their end first. Returns how many were killed.</summary>
+        /// <summary>Kills the tweens whose target is this component (complete is ignored: src/
+        /// never passes true). Returns how many were killed.</summary>
         public static int DOKill(this Component target, bool complete = false)
         {
-            return TweenRunner.Kill(target, complete);
+            return TweenRunner.Kill(target);
         }
 
         /// <summary>Kills the tweens whose target is this material. Returns how many were killed.</summary>
         public static int DOKill(this Material target)
         {
-            return TweenRunner.Kill(target, false);
+            return TweenRunner.Kill(target);
         }
 
         // ------------------------------------------------------------------ Material, Light
@@ -85,30 +85,32 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return LocalMoveAxis(target, 0, endValue, duration, false);
+            return LocalMoveAxis(target, 0, endValue, duration);
         }
 
+        /// <summary>snapping is ignored: src/ always passes false.</summary>
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return LocalMoveAxis(target, 1, endValue, duration, snapping);
+            return LocalMoveAxis(target, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
         {
-            return LocalMoveAxis(target, 2, endValue, duration, false);
+            return LocalMoveAxis(target, 2, endValue, duration);
         }
 
-        static Tweener LocalMoveAxis(Transform target, int axis, float endValue, float duration, bool snapping)
+        static Tweener LocalMoveAxis(Transform target, int axis, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 float from = Get(target.localPosition, axis);
-                return k => target.localPosition = Set(target.localPosition, axis, Interp.Snap(Interp.Lerp(from, endValue, k), snapping));
+                return k => target.localPosition = Set(target.localPosition, axis, Interp.Lerp(from, endValue, k));
             });
         }
 
         /// <summary>Moves by byValue in local space, adding its change each frame to whatever the
-        /// position is, so several of these (and other changes) add up.</summary>
+        /// position is, so several of these (and other changes) add up. snapping is ignored: src/
+        /// always passes false.</summary>
         public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
         {
             return new Tweener(target, duration, () =>
@@ -116,7 +118,7 @@ namespace DG.Tweening
                 Vector3 done = Vector3.zero;
                 return k =>
                 {
-                    Vector3 now = Interp.Snap(byValue * k, snapping);
+                    Vector3 now = byValue * k;
                     Vector3 delta = now - done;
                     done = now;
                     target.localPosition = target.localPosition + delta;
@@ -189,11 +191,10 @@ namespace DG.Tweening
 
         // ------------------------------------------------------------------ Transform: rotate
 
-        /// <summary>Fast: turns each axis the shortest way to the end angles. LocalAxisAdd: adds
-        /// endValue's angles around the local axes.</summary>
+        /// <summary>Turns each axis the shortest way to the end angles (mode is ignored: src/ only
+        /// passes RotateMode.Fast here).</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            if (mode == RotateMode.LocalAxisAdd) return AddLocalRotation(target, endValue, duration);
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.eulerAngles;

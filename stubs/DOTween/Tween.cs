@@ -45,7 +45,7 @@ namespace DG.Tweening
     }
 
     /// <summary>A running tween. Created by the shortcuts and DOTween.To; configured with the
-    /// TweenSettingsExtensions; advanced by TweenManager.Update once per frame.</summary>
+    /// TweenSettingsExtensions; advanced by TweenRunner.Update once per frame.</summary>
     public abstract class Tween
     {
         // Time tolerance so that frame steps of 1/60 s summed in floating point end a tween on
@@ -148,23 +148,6 @@ namespace DG.Tweening
                 Fire(onStepComplete);
                 Fire(onComplete);
             }
-        }
-
-        /// <summary>Sends the tween to its end and fires its callbacks, then it is killed. A tween
-        /// that loops for ever cannot be completed: it is only killed.</summary>
-        internal void Complete()
-        {
-            if (killed) return;
-            if (TargetDestroyed() || loops < 0) { killed = true; return; }
-            if (!started && !Start()) return;
-            completedLoops = System.Math.Max(0, loops - 1);
-            position = duration;
-            if (!ApplyCurrent()) return;
-            killed = true;
-            Fire(onUpdate);
-            completedLoops = loops;
-            Fire(onStepComplete);
-            Fire(onComplete);
         }
 
         bool Start()

@@ -8,23 +8,13 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t == null) return t;
-            t.easeType = ease;
-            t.easeCurve = null;
-            t.overshootOrAmplitude = 1.70158f;
-            t.period = 0f;
-            return t;
+            return SetEase(t, ease, 1.70158f, 0f);
         }
 
         /// <summary>overshootOrAmplitude: the Back overshoot or the Elastic amplitude (other eases ignore it).</summary>
         public static T SetEase<T>(this T t, Ease ease, float overshootOrAmplitude) where T : Tween
         {
-            if (t == null) return t;
-            t.easeType = ease;
-            t.easeCurve = null;
-            t.overshootOrAmplitude = overshootOrAmplitude;
-            t.period = 0f;
-            return t;
+            return SetEase(t, ease, overshootOrAmplitude, 0f);
         }
 
         /// <summary>Elastic amplitude and period (a period of 0 means the default).</summary>

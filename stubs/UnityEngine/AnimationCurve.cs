@@ -1,5 +1,5 @@
 // A stand-in of the Unity engine's AnimationCurve, Keyframe and WrapMode: Hermite curves through keys,
-// clamped or looped outside them.
+// clamped before them, clamped or looped after them.
 using System;
 
 namespace UnityEngine
@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         private Keyframe[] m_Keys;
 
-        public WrapMode preWrapMode = WrapMode.ClampForever;
         public WrapMode postWrapMode = WrapMode.ClampForever;
 
         public AnimationCurve(params Keyframe[] keys)
@@ -54,7 +53,7 @@ namespace UnityEngine
             if (m_Keys.Length == 0) return 0f;
             Keyframe last = m_Keys[m_Keys.Length - 1];
             float span = last.time - m_Keys[0].time;
-            if (span > 0f && ((time > last.time && postWrapMode == WrapMode.Loop) || (time < m_Keys[0].time && preWrapMode == WrapMode.Loop)))
+            if (span > 0f && time > last.time && postWrapMode == WrapMode.Loop)
                 time = m_Keys[0].time + Mathf.Repeat(time - m_Keys[0].time, span);
             if (time <= m_Keys[0].time) return m_Keys[0].value;
             if (time >= last.time) return last.value;

@@ -51,7 +51,6 @@ namespace UnityEngine
         T Answer<T>()
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_ClassName);
-            if (typeof(T) == typeof(string)) return (T)(object)"";
             return default;
         }
     }

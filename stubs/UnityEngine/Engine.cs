@@ -41,7 +41,7 @@ namespace UnityEngine
             Time.frames = 0;
             Time.now = 0;
             Input.Reset();
-            DG.Tweening.TweenManager.Reset();
+            DG.Tweening.TweenRunner.Reset();
         }
 
         /// <summary>Loads the built scene: Awake and OnEnable on every active object in creation order.</summary>
@@ -86,7 +86,7 @@ namespace UnityEngine
                 }
             }
 
-            DG.Tweening.TweenManager.Update(Time.FrameTime);
+            DG.Tweening.TweenRunner.Update(Time.FrameTime);
             ForEachRunning(count, "LateUpdate");
 
             foreach (var pending in pendingDestroy.ToArray())

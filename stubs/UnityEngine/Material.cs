@@ -29,8 +29,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        Texture2D() { }
-
         public Texture2D(int width, int height)
         {
         }
@@ -50,8 +48,6 @@ namespace UnityEngine
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         private Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
-
-        Material() { }
 
         public Material(Shader shader)
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => id;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
 

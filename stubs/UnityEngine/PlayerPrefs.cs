@@ -1,4 +1,4 @@
-// A stand-in of the Unity engine's PlayerPrefs: ints, floats and strings kept in a plain text file,
+// A stand-in of the Unity engine's PlayerPrefs: ints and strings kept in a plain text file,
 // one key a line as "type key = value", that a person can read and edit.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,6 @@ namespace UnityEngine
                 string key = line.Substring(space + 1, equals - space - 1);
                 string text = line.Substring(equals + 3);
                 if (type == "int") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-                else if (type == "float") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
                 else if (type == "string") values[key] = text.Replace("\\n", "\n").Replace("\\\\", "\\");
             }
         }
@@ -41,7 +40,6 @@ namespace UnityEngine
             foreach (var pair in values)
             {
                 if (pair.Value is int i) text.Append("int ").Append(pair.Key).Append(" = ").Append(i.ToString(CultureInfo.InvariantCulture));
-                else if (pair.Value is float f) text.Append("float ").Append(pair.Key).Append(" = ").Append(f.ToString("R", CultureInfo.InvariantCulture));
                 else text.Append("string ").Append(pair.Key).Append(" = ").Append(((string)pair.Value).Replace("\\", "\\\\").Replace("\n", "\\n"));
                 text.Append('\n');
             }
@@ -49,15 +47,10 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteAll() { values.Clear(); }
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) { values[key] = value; }
-
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) { values[key] = value; }
 
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;

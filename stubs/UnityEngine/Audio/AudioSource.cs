@@ -26,8 +26,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A source: it plays from Play() until Stop(), or, when not looping, until its clip's length of
-    /// game time has passed.
+    /// A source: it plays from Play() until Stop(), or until its clip's length of game time has
+    /// passed.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -38,7 +38,6 @@ namespace UnityEngine
             set { m_Volume = Mathf.Clamp01(value); }
         }
         public bool mute { get; set; }
-        public bool loop { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         private float m_Volume = 1f;
@@ -51,7 +50,6 @@ namespace UnityEngine
             get
             {
                 if (!m_Playing) return false;
-                if (loop) return true;
                 if (m_PlayingClip == null || Time.time - m_PlayStart >= m_PlayingClip.length) return false;
                 return true;
             }

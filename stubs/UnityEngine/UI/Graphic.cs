@@ -15,10 +15,9 @@ namespace UnityEngine.UI
 
         private Color m_Color = Color.white;
 
-        /// <summary>Fills the mesh; a subclass may replace it (the engine calls it when it rebuilds the mesh).</summary>
+        /// <summary>Where the engine fills the mesh when it rebuilds it; a subclass may replace it. The stand-in builds no mesh.</summary>
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
-            vh.Clear();
         }
     }
 
