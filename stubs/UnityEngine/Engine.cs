@@ -307,7 +307,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed)
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: the original is null, nothing to copy.");
 
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)

@@ -116,7 +116,7 @@ namespace UnityEngine
                 received = true;
                 Engine.Call(() => Engine.InvokeMethod(method, c, null));
             }
-            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage: no script of this object has a method " + methodName);
         }
 
         public static GameObject Find(string name)

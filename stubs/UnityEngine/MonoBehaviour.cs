@@ -21,7 +21,7 @@ namespace UnityEngine
             MethodInfo method = Engine.FindMethod(GetType(), methodName);
             if (method == null)
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError("StartCoroutine: there is no method '" + methodName + "' to run");
                 return null;
             }
             return StartCoroutine((IEnumerator)Engine.InvokeMethod(method, this, null), methodName);
@@ -31,7 +31,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: nothing started, the game object '" + name + "' is not active");
                 return null;
             }
             var coroutine = new Coroutine(this, routine, methodName);

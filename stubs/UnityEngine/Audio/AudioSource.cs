@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             if (!isActiveAndEnabled)
             {
-                Debug.LogWarning("Can not play a disabled audio source");
+                Debug.LogWarning("This audio source is disabled or inactive, so it does not play");
                 return;
             }
             if (clip == null) return;
@@ -77,7 +77,7 @@ namespace UnityEngine
         {
             if (!isActiveAndEnabled)
             {
-                Debug.LogWarning("Can not play a disabled audio source");
+                Debug.LogWarning("This audio source is disabled or inactive, so it does not play");
                 return;
             }
         }
