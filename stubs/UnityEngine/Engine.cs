@@ -41,7 +41,7 @@ namespace UnityEngine
             Time.frames = 0;
             Time.now = 0;
             Input.Reset();
-            DG.Tweening.TweenManager.Reset();
+            DG.Tweening.TweenRunner.Reset();
         }
 
         /// <summary>Loads the built scene: Awake and OnEnable on every active object in creation order.</summary>
@@ -86,7 +86,7 @@ namespace UnityEngine
                 }
             }
 
-            DG.Tweening.TweenManager.Update(Time.FrameTime);
+            DG.Tweening.TweenRunner.Update(Time.FrameTime);
             ForEachRunning(count, "LateUpdate");
 
             foreach (var pending in pendingDestroy.ToArray())
@@ -307,7 +307,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed)
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: the original is null, nothing to copy.");
 
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
