@@ -164,8 +164,10 @@ public class DailyRewardUI : MonoBehaviour
                {
                     Effect_Controller.instance.DO_CoinUI();
                     Audio_Manager.instance.Play(10, 1);
-                    // Coins are added only when the flight ends, after Show scheduled it at 2.5 s.
+                    // Coins are added only when the flight ends, after Show scheduled it at 2.5 s, and
+                    // saved then, as OK may have closed the popup during the flight.
                     Game_Controller.instance.AddCoin(rewardElements[indexDay].price);
+                    Game_Controller.instance.SaveCoins();
                     trCoinCopy.gameObject.SetActive(false);
                });
      }

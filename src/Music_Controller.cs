@@ -42,6 +42,9 @@ public class Music_Controller : MonoBehaviour
 		// Stopping the old loop first keeps two coroutines from swapping clips on the same
 		// sources.
 		if(loop_enumerator != null) StopCoroutine(loop_enumerator);
+		// A fade still running from Stop_Music or the old loop would stop or fade the new music.
+		a_source.DOKill();
+		b_source.DOKill();
 
 		a_source.enabled = true;
 		b_source.enabled = true;
@@ -54,7 +57,7 @@ public class Music_Controller : MonoBehaviour
 	{
 		current_source = a_source;
 		// The first clip always starts on a_source and plays only once; each repeat restarts at
-		// clips[1].
+		// clips[1], or at clips[0] when it is the only clip.
 		current_source.clip = _clips[0];
 		current_source.Play();
 
@@ -67,7 +70,7 @@ public class Music_Controller : MonoBehaviour
 
 		while(loop)
 		{
-			for (int i = 1; i < _clips.Length; ++i)
+			for (int i = _clips.Length > 1 ? 1 : 0; i < _clips.Length; ++i)
 			{
 				//wait
 				float time = current_source.clip.length - fade_lenght;

@@ -9,13 +9,12 @@ public class PartilceColor : MonoBehaviour
 
     private void OnEnable()
     {
-        // Subscribes on enable but only unsubscribes on destroy, so each disable and enable cycle
-        // adds another handler.
+        // Subscribes on enable and unsubscribes on disable, so only one handler is ever added.
         DeepJump.Color_Controller.instance.OnColorUpdate += UpdateColor;
         UpdateColor(DeepJump.Color_Controller.instance.Get_ActiveData());
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         DeepJump.Color_Controller.instance.OnColorUpdate -= UpdateColor;
     }

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -62,6 +63,27 @@ namespace DeepJump.Tests
                 run.Do("wait 23");
                 Assert.True(b.isPlaying && b.clip.name == "music1");
                 Assert.True(a.volume < 0.5f && a.volume > 0f && b.volume > 0f);
+                run.AssertNoException();
+            }
+        }
+
+        [Fact]
+        public void MusicPlaysAgainRightAfterAStopAndLoopsASingleClip()
+        {
+            using (var run = GameRun.AtMenu())
+            {
+                Music_Controller music = Music_Controller.instance;
+                AudioSource a = GameRun.Find<AudioSource>("musicA"), b = GameRun.Find<AudioSource>("musicB");
+                music.Stop_Music();
+                run.Do("wait 0.5");
+                music.Play_Music(5);
+                run.Do("wait 1");
+                Assert.True(a.isPlaying && a.volume > 0f);
+
+                music.clips = new[] { music.clips[0] };
+                Assert.True(Task.Run(() => music.Play_Music(5)).Wait(5000), "Play_Music never returned");
+                run.Do("wait 26");
+                Assert.True(b.isPlaying && b.clip.name == "music0" && b.volume > 0f);
                 run.AssertNoException();
             }
         }

@@ -171,6 +171,12 @@ namespace DeepJump
                             matFloorChest.SetFloat("_RampThreshold", data.colorFloorChest.thresholdRamp);
                             matFloorChest.SetFloat("_RampSmooth", data.colorFloorChest.smoothingRamp);
                         }
+                        if(data.colorFloorChest.rim)
+                        {
+                            matFloorChest.SetColor("_RimColor", data.colorFloorChest.colorRim);
+                            matFloorChest.SetFloat("_RimMin", data.colorFloorChest.minRim);
+                            matFloorChest.SetFloat("_RimMax", data.colorFloorChest.maxRim);
+                        }
                     //
 
                     //Tile

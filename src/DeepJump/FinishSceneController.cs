@@ -64,6 +64,8 @@ namespace DeepJump {
             }
 
             transButton.Find ("arrow").gameObject.SetActive (true);
+            // The bob from the previous Init is killed so only one loop moves the arrow.
+            transButton.Find ("arrow").DOKill ();
             transButton.Find ("arrow").DOLocalMoveY (0.1f, 0.3f, false).SetEase (Ease.InOutSine).SetLoops (-1, LoopType.Yoyo);
 
             // Only the locks left active below are seen; this makes all three scale in.

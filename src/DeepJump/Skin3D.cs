@@ -59,8 +59,8 @@ namespace DeepJump {
 		public void UpdateTrailVelocity(float delta) {
 			// Each call sets the velocity to the new value, then tweens it back to 0 over 0.5 s.
 			velocityTrail = delta;
-			DOTween.Kill(velocityTrail, false);
-			DOTween.To(() => velocityTrail, x => velocityTrail = x, 0, 0.5f);
+			DOTween.Kill(this, false);
+			DOTween.To(() => velocityTrail, x => velocityTrail = x, 0, 0.5f).SetTarget(this);
 		}
 
 		public void Blow() {

@@ -133,7 +133,7 @@ namespace DeepJump
 		public int Get_NonPricedUnlockedSkinsCount()
 		{
 			int i = 0;
-			for(int j=0; j<23; j++)
+			for(int j=0; j<24; j++)
 			{
 				if(!skins[j].Is_Locked()) i++;
 			}

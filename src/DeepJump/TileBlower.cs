@@ -78,6 +78,9 @@ namespace DeepJump
                 rBodyArray[i].isKinematic = true;
                 rBodyArray[i].transform.localPosition = initPoseArray[i];
                 rBodyArray[i].transform.localEulerAngles = new Vector3(-180, 0, 0);
+                // Undoes ScaleDown, including a shrink still waiting on its delay.
+                rBodyArray[i].transform.DOKill();
+                rBodyArray[i].transform.localScale = Vector3.one;
             }
         }
 
