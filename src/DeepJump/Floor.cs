@@ -86,12 +86,12 @@ namespace DeepJump {
 
         public void Set_RotationOffset (int _step) {
             // One step is 5.8 degrees; step 3 turns the floor by −17.4 degrees about y.
-            rotOffset = _step * 5.8f;
+            rotOffset = _step * Game_Controller.angleUnit;
             transform.localEulerAngles = Vector3.zero;
             transform.localEulerAngles -= new Vector3 (0, rotOffset, 0);
         }
         public void Set_RotationOffsetWorld (int _step) {
-            rotOffset = _step * 5.8f;
+            rotOffset = _step * Game_Controller.angleUnit;
             transform.eulerAngles = Vector3.zero;
             transform.eulerAngles -= new Vector3 (0, rotOffset, 0);
         }
@@ -163,7 +163,7 @@ namespace DeepJump {
         public int Get_RotationStep () {
             // Reverses Set_RotationOffset; the cast truncates, so step 3 becomes 17.4 / 5.8, which
             // can round down to 2 if the division comes out just under 3.
-            return (int) (rotOffset / 5.8f);
+            return (int) (rotOffset / Game_Controller.angleUnit);
         }
 
         public Vector3 Get_LockerPos () {

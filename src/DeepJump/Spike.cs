@@ -34,7 +34,7 @@ namespace DeepJump
         public void Set_RotationOffset(int _step)
         {
             // Each step turns the spike 5.8 degrees the other way around Y; step 3 gives -17.4.
-            rotOffset = _step * 5.8f;
+            rotOffset = _step * Game_Controller.angleUnit;
             transform.localEulerAngles = Vector3.zero;
             transform.localEulerAngles -= new Vector3(0, rotOffset, 0);
         }
