@@ -118,7 +118,7 @@ namespace DeepJump
 
         public void DO_HitFX(Vector3 _p, int _count)
         {
-            GameObject go = Instantiate(goPrefWaterSplash) as GameObject;
+            GameObject go = Instantiate(goPrefWaterSplash);
             Color color = Color_Controller.instance.Get_ActiveData().colorTile.colorMain;
             go.transform.parent = trPivot;
             go.GetComponent<WaterSplash>().Process(_p, color, true);
@@ -164,7 +164,7 @@ namespace DeepJump
 
             //=================
 
-            GameObject go = Instantiate(goPrefPerfectParticle) as GameObject;
+            GameObject go = Instantiate(goPrefPerfectParticle);
             Color color = Color_Controller.instance.Get_ActiveData().colorTile.colorMain;
             go.transform.parent = trPivot;
             go.GetComponent<WaterSplash>().Process(_p, color, false);
@@ -172,7 +172,7 @@ namespace DeepJump
             DO_TubeGradientFX(_stage);
 
             //Line Aura
-            GameObject goLineAura = Instantiate(goPrefLineAura) as GameObject;
+            GameObject goLineAura = Instantiate(goPrefLineAura);
             goLineAura.transform.position = new Vector3(0, 0, 0);
             goLineAura.transform.parent = trPivot.GetChild(0);
             goLineAura.GetComponent<ParticleSystem>().Play();
@@ -180,7 +180,7 @@ namespace DeepJump
 
         public void DO_SplashFX(Vector3 v, Skin skin)
         {
-            GameObject go = Instantiate(goPrefSplashParticle) as GameObject;
+            GameObject go = Instantiate(goPrefSplashParticle);
             go.transform.position = new Vector3(v.x, 0, v.z);
             go.transform.parent = trActiveContainer;
             ParticleSystem particle = go.GetComponent<ParticleSystem>();
@@ -357,7 +357,7 @@ namespace DeepJump
         {
             // FloorType is cast to an index, so goPrefTileBlower_s needs one prefab per enum value
             // in matching order.
-            GameObject goBlower = Instantiate(goPrefTileBlower_s[(int)_foorType]) as GameObject;
+            GameObject goBlower = Instantiate(goPrefTileBlower_s[(int)_foorType]);
             goBlower.transform.position = Vector3.zero;
             TileBlower component = goBlower.GetComponent<TileBlower>();
             component.Blow();

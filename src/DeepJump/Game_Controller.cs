@@ -491,7 +491,7 @@ namespace DeepJump
 						// Only points without a spike stay in indexes, and Generate_Coins draws
 						// from that list.
 						indexes.Remove(selector);
-						GameObject goSpike = Instantiate(goPrefSpike, Vector3.zero, Quaternion.identity) as GameObject;
+						GameObject goSpike = Instantiate(goPrefSpike, Vector3.zero, Quaternion.identity);
 						goSpike.transform.parent = trActiveContainer;
 						goSpike.transform.position = new Vector3(points[selector].x, 0f, points[selector].z);
 
@@ -696,7 +696,7 @@ namespace DeepJump
 		public float Get_LevelProgress()
 		{
 			// Clamped because stepCurrent can reach or pass stepLevelMax on the final hits.
-			return Mathf.Clamp01((float)stepCurrent / (float)stepLevelMax);
+			return Mathf.Clamp01((float)stepCurrent / stepLevelMax);
 		}
 
 		// Update Current Data
