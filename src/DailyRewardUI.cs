@@ -96,7 +96,7 @@ public class DailyRewardUI : MonoBehaviour
           for (int i = 0; i < rewardElements.Length; i++)
           {
                rewardElements[i].cgDay.DOFade(1, .15f).SetEase(Ease.Linear)
-                    .SetDelay((i) * .04f);
+                    .SetDelay(i * .04f);
           }
 
           // The steps are timed from Show: the current day is highlighted at 1 s, the reward is

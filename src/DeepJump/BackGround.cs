@@ -70,7 +70,7 @@ namespace DeepJump {
             // Stops further moves outward past ±2 on x, while a move back toward the centre still
             // goes through.
             if ((posX < -2f && _delta < 0) || (posX > 2f && _delta > 0)) return;
-            DG.Tweening.ShortcutExtensions.DOBlendableLocalMoveBy (contentDynamic, new Vector3 (_delta, 0, 0), 0.2f, false).SetEase (Ease.OutCubic);
+            contentDynamic.DOBlendableLocalMoveBy (new Vector3 (_delta, 0, 0), 0.2f, false).SetEase (Ease.OutCubic);
             if (moveParallax != null) moveParallax (_delta);
         }
 

@@ -95,7 +95,7 @@ namespace DeepJump
 
             // Random.Range with int arguments excludes the upper bound, so the index stays within
             // the list; with a single theme the list is empty and this throws.
-            int randomInd = allColors[(UnityEngine.Random.Range(0, allColors.Count))];
+            int randomInd = allColors[UnityEngine.Random.Range(0, allColors.Count)];
 
             PlayerPrefs.SetInt("Colors.currentIndex", randomInd);
         }

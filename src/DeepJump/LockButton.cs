@@ -33,7 +33,7 @@ namespace DeepJump
             // Break particles take the active spike color.
             main.startColor = new ParticleSystem.MinMaxGradient(Color_Controller.instance.Get_ActiveData().colorsSpike.colorMain);
 
-            (trLock.Find("content")).DOLocalMoveY(0.08f, 0.3f)
+            trLock.Find("content").DOLocalMoveY(0.08f, 0.3f)
                 .SetEase(Ease.OutQuart)
                 .OnComplete(() =>
                 {
