@@ -249,10 +249,10 @@ namespace DeepJump
             // Alpha rises 0.05 per stage, for example stage 4 gives 0.4 before it fades to 0.
             color.a = 0.2f + _stage * 0.05f;
             //
-            float i = 1;
+            float fadeTime = 1;
 
             if (_stage == 4)
-                i = 1.5f;
+                fadeTime = 1.5f;
             //
             rendTubeFX.enabled = true;
             // The tube grows along Z with stage, for example stage 2 gives 25 and stage 4 gives
@@ -261,7 +261,7 @@ namespace DeepJump
             //
             matTubeFX.DOKill();
             matTubeFX.SetColor("_TintColor", color);
-            matTubeFX.DOFade(0, "_TintColor", i).SetEase(Ease.OutCubic).OnComplete(() =>
+            matTubeFX.DOFade(0, "_TintColor", fadeTime).SetEase(Ease.OutCubic).OnComplete(() =>
             {
 
             });
@@ -359,12 +359,12 @@ namespace DeepJump
             // in matching order.
             GameObject goBlower = Instantiate(goPrefTileBlower_s[(int)_foorType]);
             goBlower.transform.position = Vector3.zero;
-            TileBlower component = goBlower.GetComponent<TileBlower>();
-            component.Blow();
-            component.ScaleDown();
+            TileBlower tileBlower = goBlower.GetComponent<TileBlower>();
+            tileBlower.Blow();
+            tileBlower.ScaleDown();
 
             if (_perfect)
-                component.RandomizeColors();
+                tileBlower.RandomizeColors();
 
             // Earlier blowers that are still active get blown again before the new one is added.
             // The 3 second cleanup deactivates them, so they are skipped from then on.
@@ -373,7 +373,7 @@ namespace DeepJump
                     tileList[i].Blow();
                 }
 
-            tileList.Add(component);
+            tileList.Add(tileBlower);
 
             // After 3 seconds the blower is parked in the trash container. CleanUP destroys it
             // later, not here.

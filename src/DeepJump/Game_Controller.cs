@@ -408,11 +408,9 @@ namespace DeepJump
 
 			goNF.transform.parent = trFloorContainer;
 
-			// This local variable hides the constant deltaHeight, which is why the next line
-			// refers to the constant through the class name.
-			float deltaHeight = (listFloors.Count + stepCurrent) * floorLast.Get_Height();
+			float floorY = (listFloors.Count + stepCurrent) * floorLast.Get_Height();
 
-			goNF.transform.localPosition = new Vector3(0, -Game_Controller.deltaHeight * deltaHeight, 0);
+			goNF.transform.localPosition = new Vector3(0, -deltaHeight * floorY, 0);
 
 			Renderer renderer = goNF.transform.Find("Visual").Find("side").GetComponent<Renderer>();
 			renderer.material.SetTexture("_MainTex", textureFinish);
