@@ -49,7 +49,6 @@ public class Chest : MonoBehaviour
         emission.rateOverTime = new ParticleSystem.MinMaxCurve(0);
         main.simulationSpeed = 3f;
 
-        Vector3 vInit = transform.position;
         Vector3 vTarget = DeepJump.UI_Controller.instance.GetChestWorldPos();
 
         transform.DOMoveY(0.57f, _time)

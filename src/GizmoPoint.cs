@@ -39,15 +39,13 @@ public class GizmoPoint : MonoBehaviour
         {
             for (int j = 0; j < regions[i].count; j++)
             {
-                float x;
                 center = Vector3.zero;
                 // Angle is measured from +Z toward +X: 0 degrees is (0, 0, r), 90 degrees is (r,
                 // 0, 0).
-                x = center.x + radius * Mathf.Sin((regions[i].angleStart + regions[i].angleDelta * j) * Mathf.Deg2Rad);
+                float x = center.x + radius * Mathf.Sin((regions[i].angleStart + regions[i].angleDelta * j) * Mathf.Deg2Rad);
                 float z = center.z + radius * Mathf.Cos((regions[i].angleStart + regions[i].angleDelta * j) * Mathf.Deg2Rad);
 
-                Vector3 p = new Vector3(x, 0f, z);
-                points.Add(p);
+                points.Add(new Vector3(x, 0f, z));
             }
         }
     }

@@ -197,13 +197,12 @@ namespace DeepJump {
 
 			if (!Game_Controller.instance.InPerfect()) {
 				if (isHolePerfect) {
-					RaycastHit[] hits;
 					var collPos = trColl.position;
 					// The ray is cast just below floor level over 0.06 units. A tile found under
 					// the ball means the hole continues, so the hop stops and input locks until a
 					// solid landing.
-					hits = Physics.RaycastAll(new Vector3(collPos.x, -0.02f, trColl.position.z),
-					                          Vector3.down, 0.06f, lmTile);
+					RaycastHit[] hits = Physics.RaycastAll(new Vector3(collPos.x, -0.02f, trColl.position.z),
+					                                       Vector3.down, 0.06f, lmTile);
 
 					if (hits.Length > 0) {
 						autoDown = true;
