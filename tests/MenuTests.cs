@@ -1,4 +1,4 @@
-// Issue 6, jobs 1-5: the menu at start, the daily reward, the skins and environments shops and the settings.
+// The menu at start, the daily reward, the skins and environments shops and the settings.
 using System;
 using System.IO;
 using System.Linq;
